@@ -21,6 +21,7 @@ namespace BlueSkies
 		public float UVScale;
 
 		public SampleSprite sprite;
+		public SampleTiledMap sheet;
 
 		public GameTexture ()
 		{
@@ -85,6 +86,21 @@ namespace BlueSkies
 		
 		public void drawSheet(float posx, float posy, int tile, float scale)
 		{
+			if (Texture == null)
+				return;
+			if (sheet == null)
+				sheet = new SampleTiledMap(Texture, 0, 0);
+			
+			float w = tilewidth * scale;
+			float h = tileheight * scale;
+			float u = (tile % numTilesX) * tileW;
+			float v = (tile / numTilesX) * tileH;
+			
+			sheet.SetTile(0, new Rectangle(posx - w/2, posy - h/2, w, h), new Rectangle(u, v, u + tileW, v + tileH));
+			sheet.ReadyVertexBuffer();
+			sheet.NumVert = 6;
+			SampleDraw.graphics.SetTexture(0, Texture);
+			SampleDraw.DrawTiledMap(sheet);
 		}
 		
 		public void drawCausticTile(float x, float y, float a1, float a2, float a3, float a4, float waveoffset)

@@ -1099,7 +1099,7 @@ namespace BlueSkies
 
             Texture2D Texture = tex.Texture;
 
-            GameTexture tex2 = BlueSkies.BlueSkiesGame.Textures[(int)BlueSkies.BlueSkiesGame.TEXTURES.CAUSTIC2];
+            GameTexture tex2 = BlueSkies.BlueSkiesGame.Textures[(int)BlueSkies.BlueSkiesGame.TextureNames.kTexture_Phong];
             Texture2D Texture2 = tex2.Texture;
 
 

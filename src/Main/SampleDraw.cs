@@ -1,0 +1,226 @@
+using System.Collections.Generic;
+using Sce.PlayStation.Core;
+using Sce.PlayStation.Core.Graphics;
+
+namespace BlueSkies
+{
+	// The game's drawing layer: sprites, text, rectangles, lines and tiled maps, each drawn through viewMatrix
+	// into screen pixels (960x544, origin top-left).
+	public static class SampleDraw
+	{
+		public const int Width = 960;
+		public const int Height = 544;
+
+		public static GraphicsContext graphics;
+		public static Matrix4 viewMatrix;
+		public static Matrix4 defaultviewMatrix;
+
+		public static int smallFont = 20;
+		public static int mediumFont = 28;
+		public static int largeFont = 40;
+
+		public static float WaterTime;
+		public static Vector2 WaterCameraPosition;
+
+		static int currentFont;
+		static Dictionary<string, SampleSprite> textSprites = new Dictionary<string, SampleSprite>();
+		static VertexBuffer rectVertices;
+		static VertexBuffer lineVertices;
+
+		public static void Init(GraphicsContext g)
+		{
+			graphics = g;
+			defaultviewMatrix = Matrix4.Identity;
+			viewMatrix = defaultviewMatrix;
+			currentFont = smallFont;
+
+			rectVertices = new VertexBuffer(4, VertexFormat.Float2, VertexFormat.Float4);
+			lineVertices = new VertexBuffer(2, VertexFormat.Float2, VertexFormat.Float2, VertexFormat.Float4);
+			lineVertices.SetVertices(1, new float[] { 0, 0.5f, 1, 0.5f });
+			lineVertices.SetVertices(2, Colors(0xFFFFFFFF, 2));
+		}
+
+		public static void Term()
+		{
+			ClearSprite();
+			rectVertices.Dispose();
+			lineVertices.Dispose();
+		}
+
+		internal static float[] Colors(uint argb, int count)
+		{
+			float[] colors = new float[count * 4];
+			for (int i = 0; i < count; i++)
+			{
+				colors[i * 4] = ((argb >> 16) & 0xFF) / 255.0f;
+				colors[i * 4 + 1] = ((argb >> 8) & 0xFF) / 255.0f;
+				colors[i * 4 + 2] = (argb & 0xFF) / 255.0f;
+				colors[i * 4 + 3] = (argb >> 24) / 255.0f;
+			}
+			return colors;
+		}
+
+		// The corners top-left, top-right, bottom-left, bottom-right of a rectangle through m, as a triangle strip
+		static float[] Quad(Matrix4 m, float x, float y, float w, float h)
+		{
+			float[] p = new float[8];
+			for (int c = 0; c < 4; c++)
+			{
+				Vector2 v = Matrix4.TransformPoint(m, new Vector2(x + ((c & 1) != 0 ? w : 0), y + ((c & 2) != 0 ? h : 0)));
+				p[c * 2] = v.X;
+				p[c * 2 + 1] = v.Y;
+			}
+			return p;
+		}
+
+		public static void DrawSprite(SampleSprite sprite)
+		{
+			DrawSprite(sprite, Matrix4.Identity);
+		}
+
+		public static void DrawSprite(SampleSprite sprite, Matrix4 m)
+		{
+			float w = sprite.Texture.Width;
+			float h = sprite.Texture.Height;
+			Matrix4 world = viewMatrix * m * Matrix4.Translation(new Vector3(sprite.PositionX, sprite.PositionY, 0))
+				* Matrix4.RotationZ(BlueSkiesGame.DegreeToRadian(sprite.Degree))
+				* Matrix4.Scale(new Vector3(sprite.ScaleX, sprite.ScaleY, 1));
+
+			sprite.Vertices.SetVertices(0, Quad(world, -(0.5f + sprite.CenterX) * w, -(0.5f + sprite.CenterY) * h, w, h));
+			graphics.SetTexture(0, sprite.Texture);
+			graphics.SetVertexBuffer(0, sprite.Vertices);
+			graphics.DrawArrays(DrawMode.TriangleStrip, 0, 4);
+		}
+
+		public static void FillRect(uint argb, int x, int y, int w, int h)
+		{
+			rectVertices.SetVertices(0, Quad(viewMatrix, x, y, w, h));
+			rectVertices.SetVertices(1, Colors(argb, 4));
+			graphics.SetTexture(0, null);
+			graphics.SetVertexBuffer(0, rectVertices);
+			graphics.DrawArrays(DrawMode.TriangleStrip, 0, 4);
+		}
+
+		public static void DrawLine(SampleSprite sprite, Vector3 a, Vector3 b)
+		{
+			Vector2 pa = Matrix4.TransformPoint(viewMatrix, new Vector2(a.X, a.Y));
+			Vector2 pb = Matrix4.TransformPoint(viewMatrix, new Vector2(b.X, b.Y));
+
+			lineVertices.SetVertices(0, new float[] { pa.X, pa.Y, pb.X, pb.Y });
+			graphics.SetTexture(0, sprite.Texture);
+			graphics.SetVertexBuffer(0, lineVertices);
+			graphics.DrawArrays(DrawMode.Lines, 0, 2);
+		}
+
+		public static void SetFont(int font)
+		{
+			currentFont = font;
+		}
+
+		// A sprite of the text in the current font, centred on x (starting at x when the game aligns left)
+		static SampleSprite MakeText(string text, uint argb, int x, int y)
+		{
+			int width = text.Length * currentFont / 2;
+			float centerx = BlueSkiesGame.FontLeftAligned ? x + width / 2.0f : x;
+
+			SampleSprite sprite = new SampleSprite(new Texture2D(text, width, currentFont), centerx, y);
+			sprite.Vertices.SetVertices(2, Colors(argb, 4));
+			if (SampleSprite.TextFlip)
+				sprite.ScaleY = -1;
+			return sprite;
+		}
+
+		// Keeps a text sprite under the key "{text}{x}x{y}" without drawing it
+		public static SampleSprite CreateText(string text, uint argb, int x, int y)
+		{
+			string key = text + x + "x" + y;
+			SampleSprite sprite;
+
+			if (!textSprites.TryGetValue(key, out sprite))
+			{
+				sprite = MakeText(text, argb, x, y);
+				textSprites.Add(key, sprite);
+			}
+			return sprite;
+		}
+
+		public static void DrawText(string text, uint argb, int x, int y)
+		{
+			DrawSprite(CreateText(text, argb, x, y));
+		}
+
+		public static void DrawTextAndRemove(string text, uint argb, int x, int y)
+		{
+			SampleSprite sprite = MakeText(text, argb, x, y);
+			DrawSprite(sprite);
+			sprite.Dispose();
+		}
+
+		public static void DrawSprites()
+		{
+			foreach (SampleSprite sprite in textSprites.Values)
+				DrawSprite(sprite);
+		}
+
+		public static void RemoveSprite(string key)
+		{
+			SampleSprite sprite;
+
+			if (textSprites.TryGetValue(key, out sprite))
+			{
+				sprite.Dispose();
+				textSprites.Remove(key);
+			}
+		}
+
+		public static int GetNumSprites()
+		{
+			return textSprites.Count;
+		}
+
+		public static void ClearSprite()
+		{
+			foreach (SampleSprite sprite in textSprites.Values)
+				sprite.Dispose();
+			textSprites.Clear();
+		}
+
+		// The map's first NumVert vertices, with the texture the caller bound
+		public static void DrawTiledMap(SampleTiledMap map)
+		{
+			DrawMap(map);
+		}
+
+		// The water: the texture coordinates ripple with WaterTime across the world under WaterCameraPosition
+		public static void DrawTiledMapCaustic(SampleTiledMap map)
+		{
+			float[] uv = new float[map.NumVert * 2];
+			for (int i = 0; i < map.NumVert; i++)
+			{
+				float worldx = map.Positions[i * 2] + WaterCameraPosition.X;
+				float worldy = map.Positions[i * 2 + 1] + WaterCameraPosition.Y;
+				uv[i * 2] = map.TexCoords[i * 2] + 0.1f * (float)System.Math.Sin(WaterTime + worldy / 80.0f);
+				uv[i * 2 + 1] = map.TexCoords[i * 2 + 1] + 0.1f * (float)System.Math.Sin(WaterTime + worldx / 80.0f);
+			}
+			map.Vertices.SetVertices(1, uv);
+			DrawMap(map);
+		}
+
+		static void DrawMap(SampleTiledMap map)
+		{
+			if (map.NumVert == 0)
+				return;
+
+			float[] p = new float[map.NumVert * 2];
+			for (int i = 0; i < map.NumVert; i++)
+			{
+				Vector2 v = Matrix4.TransformPoint(viewMatrix, new Vector2(map.Positions[i * 2], map.Positions[i * 2 + 1]));
+				p[i * 2] = v.X;
+				p[i * 2 + 1] = v.Y;
+			}
+			map.Vertices.SetVertices(0, p);
+			graphics.SetVertexBuffer(0, map.Vertices);
+			graphics.DrawArrays(DrawMode.Triangles, 0, map.NumVert);
+		}
+	}
+}
