@@ -49,7 +49,7 @@ namespace BlueSkies
 				Exponents[i] = (float)Math.Pow(lacunarity, -i * H);
 		}
 
-		// gradient noise: blends the corners' gradients dotted with the offset to each corner
+		// gradient noise in -1..1: blends the corners' gradients dotted with the offset to each corner
 		float Noise(float[] coords)
 		{
 			float value = 0;
@@ -73,7 +73,7 @@ namespace BlueSkies
 				}
 				value += weight * dot;
 			}
-			return value;
+			return value * (float)Math.Sqrt(4.0 / Dimensions);
 		}
 
 		// the sum of octaves of noise, each at lacunarity times the frequency of the last, clamped to -1..1

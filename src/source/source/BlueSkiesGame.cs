@@ -2838,6 +2838,7 @@ namespace BlueSkies {
 			Levels[27] = new LevelDesc( 210,MINES | PLANE6 | PLANE5 | PLANE4 | PLANE3 | PLANE2 | PLANE1 | HELI3 | HELI2 | HELI1 | TANK3 | TANK2);
 			Levels[28] = new LevelDesc( 220,MINES | PLANE6 | PLANE5 | PLANE4 | PLANE3 | PLANE2 | PLANE1 | BLIMP | HELI3 | HELI2 | HELI1 | TANK3 | TANK2);
 			Levels[29] = new LevelDesc( 150,HELI3 | HELI2 | HELI1);
+			Levels[30] = new LevelDesc( 0, 0);
 
 			CurrentLevel = 0;
 			
@@ -2876,8 +2877,8 @@ namespace BlueSkies {
 			SoundVolume = 1.0f;
 			TiltOn = true;
 			ShowLuck = 1;
-			LoadOptions();
 			LoadContent();
+			LoadOptions();
 			
 			// Set player sprite
 			
