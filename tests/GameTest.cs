@@ -99,13 +99,13 @@ public class GameTest : IDisposable
 		return output.ToString();
 	}
 
-	// Where the screen drew the first of that name, as "x,y"
-	protected static string At(string screen, string name)
+	// The screen after the draws, as `screen` prints it
+	protected static string Drawn(Action draws)
 	{
-		int i = screen.IndexOf(name + " ");
-		Assert.True(i >= 0, name + " is not on the screen");
-		int start = i + name.Length + 1;
-		return screen.Substring(start, screen.IndexOf('\n', start) - start);
+		SampleDraw.graphics.Clear();
+		draws();
+		SampleDraw.graphics.SwapBuffers();
+		return Play("screen").Split("frame ")[1];
 	}
 
 	// The last `screen` in the output
@@ -126,6 +126,8 @@ public class GameTest : IDisposable
 		BlueSkiesGame.MyShip.Cash = cash;
 		BlueSkiesGame.MyShip.LivesLeft = lives;
 		BlueSkiesGame.MyShip.MaxLives = lives;
+		BlueSkiesGame.ItemPrices[8] = 5000;
+		BlueSkiesGame.ArcadeLevel = 0;
 		BlueSkiesGame.SaveGame(file);
 	}
 }

@@ -119,7 +119,7 @@ public class JobTests : GameTest
 		// chapter 1 starts in the corner of the flight limits: the border at 4560,4560 runs through the craft
 		string corner = Last(Play(ToContinue + Skip + "screen"));
 		Assert.Contains("content/Images/HUD/Line.png -2520,272", corner);
-		Assert.Equal("480,272", At(corner, "content/Images/Copters/copter.png"));
+		Assert.Contains("content/Images/Copters/copter.png 480,272", corner);
 
 		Assert.Contains("content/Images/HUD/Line.png -2520,567", Last(Play("stick 0 1 0 0\nwait 60\nscreen")));
 		Assert.Contains("content/Images/HUD/Line.png -2520,272", Last(Play("stick 0 -1 0 0\nwait 120\nscreen")));
