@@ -293,7 +293,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void ExplosionsPlayOnceWhileCloudsStay()
 	{
-		Craft craft = Fly();
+		Fly();
 		ParticleSystem particles = new ParticleSystem();
 		Particle smoke = particles.CreateParticle(78, new Vector2(0, 0), new Vector2(100, 0));
 		smoke.AnimationSpeed = 20;
