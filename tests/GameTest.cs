@@ -20,6 +20,18 @@ public class GameTest : IDisposable
 	protected const string SaveFile = "/Documents/Game.sav";
 	protected const string OptionsFile = "/Documents/BlueSkiesOptions4.dat";
 	Dictionary<string, byte[]> documents = new Dictionary<string, byte[]>();
+	static Dictionary<FieldInfo, object> fresh = new Dictionary<FieldInfo, object>();
+
+	// The game's statics as a new process has them
+	static GameTest()
+	{
+		foreach (FieldInfo field in typeof(BlueSkiesGame).GetFields(Private | BindingFlags.Public))
+		{
+			object value = field.GetValue(null);
+			if (!field.IsLiteral)
+				fresh[field] = value is Array ? ((Array)value).Clone() : value;
+		}
+	}
 
 	public GameTest()
 	{
@@ -54,12 +66,13 @@ public class GameTest : IDisposable
 		}
 	}
 
-	// In this process: the game's own Init, then its splash screen's frames up to the title menu
+	// In this process, as if it were new: the game's own Init, then its splash screen's frames up to the title menu
 	protected void Start()
 	{
 		if (BlueSkiesGame.bgm != null)
 			BlueSkiesGame.bgmPlayer.Dispose();
-		BlueSkiesGame.bgm = null;
+		foreach (KeyValuePair<FieldInfo, object> field in fresh)
+			field.Key.SetValue(null, field.Value is Array ? ((Array)field.Value).Clone() : field.Value);
 		init.Invoke(null, null);
 		BlueSkiesGame.randNum = new Random(1);
 		Play("release Left Up Right Down Square Cross Circle Triangle L R Start Select\nstick 0 0 0 0\ntilt 0 0 0\nwait 40\nscreen");
