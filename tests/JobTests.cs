@@ -278,6 +278,7 @@ public class JobTests : GameTest
 		Play("tap 50 30\nwait 40\ntap 230 140\nwait 40\ntilt 0.2 0.1 -0.9\nwait 30");
 		Assert.Contains("\"X:0.20 Y:0.10 Z:-0.90\"", Last(Play("tap 600 140\nwait 40\nscreen")));
 		Play("tap 480 272\nwait 40\ntilt 0 0 0\ntap 50 30\nwait 40");
+		Assert.True(File.Exists(OptionsFile));
 
 		Start();
 		string next = Last(Play("tap 360 472\nwait 40\nscreen"));
