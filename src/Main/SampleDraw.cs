@@ -185,12 +185,6 @@ namespace BlueSkies
 			textSprites.Clear();
 		}
 
-		// The map's first NumVert vertices, with the texture the caller bound
-		public static void DrawTiledMap(SampleTiledMap map)
-		{
-			DrawMap(map);
-		}
-
 		// The water: the texture coordinates ripple with WaterTime across the world under WaterCameraPosition
 		public static void DrawTiledMapCaustic(SampleTiledMap map)
 		{
@@ -203,10 +197,11 @@ namespace BlueSkies
 				uv[i * 2 + 1] = map.TexCoords[i * 2 + 1] + 0.1f * (float)System.Math.Sin(WaterTime + worldx / 80.0f);
 			}
 			map.Vertices.SetVertices(1, uv);
-			DrawMap(map);
+			DrawTiledMap(map);
 		}
 
-		static void DrawMap(SampleTiledMap map)
+		// The map's first NumVert vertices, with the texture the caller bound
+		public static void DrawTiledMap(SampleTiledMap map)
 		{
 			if (map.NumVert == 0)
 				return;
