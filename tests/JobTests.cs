@@ -121,7 +121,8 @@ public class JobTests : GameTest
 		Assert.Contains("content/Images/HUD/Line.png -2520,272", corner);
 		Assert.Contains("content/Images/Copters/copter.png 480,272", corner);
 
-		Assert.Contains("content/Images/HUD/Line.png -2520,567", Last(Play("stick 0 1 0 0\nwait 60\nscreen")));
+		// flying back moves the world up the screen
+		Assert.Contains("content/Images/HUD/Line.png -2520,-23", Last(Play("stick 0 1 0 0\nwait 60\nscreen")));
 		Assert.Contains("content/Images/HUD/Line.png -2520,272", Last(Play("stick 0 -1 0 0\nwait 120\nscreen")));
 
 		Play("stick 0 0 1 0\nwait 60\nstick 0 0 0 0");
@@ -143,7 +144,7 @@ public class JobTests : GameTest
 		string fired = Last(Play("press R L\nwait 1\nrelease R L\nwait 1\nscreen"));
 		Assert.Contains("\"298\" 920,20", fired);
 		Assert.Contains("\"99\" 120,20", fired);
-		Assert.Contains("content/Images/Missiles/missile.png", fired);
+		Assert.Contains("content/Images/Missiles/missile.png 504,262", fired);
 		Assert.Contains("content/Images/Bombs/Bomb1.png", fired);
 		Assert.Contains("\"2\" 820,20", Last(Play("press Right\nwait 1\nrelease Right\nwait 1\nscreen")));
 		Assert.Contains("\"0\" 20,20", Last(Play("press Left\nwait 1\nrelease Left\nwait 1\nscreen")));
@@ -152,6 +153,10 @@ public class JobTests : GameTest
 		blimp.Life = 10;
 		blimp.Radius = 32;
 		blimp.Altitude = 30;
+		// ahead of the craft: drawn above it, where the red marker points
+		string ahead = Last(Play("wait 1\nscreen"));
+		Assert.Contains("content/Images/blimp/blimp.png 480,182", ahead);
+		Assert.Contains("content/Images/HUD/red_marker.png 480,172", ahead);
 		string destroyed = Last(Play("press R\nwait 20\nrelease R\nwait 1\nscreen"));
 		Assert.Equal(0, BlueSkiesGame.AirEnemies.GetNumEnemies());
 		Assert.Equal(1, craft.Stat_TotalKilled);

@@ -318,7 +318,7 @@ public class RuleTests : GameTest
 		Start();
 		GameTexture logo = BlueSkiesGame.Textures[(int)BlueSkiesGame.TextureNames.kTexture_NewStory];
 		SampleDraw.viewMatrix = Matrix4.Translation(new Vector3(480, 272, 0)) * Matrix4.RotationZ(BlueSkiesGame.DegreeToRadian(90)) * Matrix4.Scale(new Vector3(1.5f, 1.5f, 1));
-		Assert.Contains("content/Images/Title/NewStory.png 480,302", Drawn(() => logo.drawAtPoint(20, 0)));
+		Assert.Contains("content/Images/Title/NewStory.png 480,242", Drawn(() => logo.drawAtPoint(20, 0)));
 		SampleDraw.viewMatrix = SampleDraw.defaultviewMatrix;
 
 		SampleDraw.SetFont(20);

@@ -5,7 +5,8 @@ using Sce.PlayStation.Core.Graphics;
 namespace BlueSkies
 {
 	// The game's drawing layer: sprites, text, rectangles, lines and tiled maps, each drawn through viewMatrix
-	// into screen pixels (960x544, origin top-left).
+	// into a frame with y up (origin bottom-left), which projection maps onto the screen's pixels (960x544,
+	// origin top-left). defaultviewMatrix turns top-left pixels into that frame.
 	public static class SampleDraw
 	{
 		public const int Width = 960;
@@ -14,6 +15,7 @@ namespace BlueSkies
 		public static GraphicsContext graphics;
 		public static Matrix4 viewMatrix;
 		public static Matrix4 defaultviewMatrix;
+		static Matrix4 projection;
 
 		public static int smallFont = 20;
 		public static int mediumFont = 28;
@@ -30,7 +32,9 @@ namespace BlueSkies
 		public static void Init(GraphicsContext g)
 		{
 			graphics = g;
-			defaultviewMatrix = Matrix4.Identity;
+			projection = Matrix4.Translation(new Vector3(0, Height, 0)) * Matrix4.Scale(new Vector3(1, -1, 1));
+			// the flip is its own inverse, so the default view and the projection cancel
+			defaultviewMatrix = projection;
 			viewMatrix = defaultviewMatrix;
 			currentFont = smallFont;
 
@@ -82,7 +86,7 @@ namespace BlueSkies
 		{
 			float w = sprite.Texture.Width;
 			float h = sprite.Texture.Height;
-			Matrix4 world = viewMatrix * m * Matrix4.Translation(new Vector3(sprite.PositionX, sprite.PositionY, 0))
+			Matrix4 world = projection * viewMatrix * m * Matrix4.Translation(new Vector3(sprite.PositionX, sprite.PositionY, 0))
 				* Matrix4.RotationZ(BlueSkiesGame.DegreeToRadian(sprite.Degree))
 				* Matrix4.Scale(new Vector3(sprite.ScaleX, sprite.ScaleY, 1));
 
@@ -94,7 +98,7 @@ namespace BlueSkies
 
 		public static void FillRect(uint argb, int x, int y, int w, int h)
 		{
-			rectVertices.SetVertices(0, Quad(viewMatrix, x, y, w, h));
+			rectVertices.SetVertices(0, Quad(projection * viewMatrix, x, y, w, h));
 			rectVertices.SetVertices(1, Colors(argb, 4));
 			graphics.SetTexture(0, null);
 			graphics.SetVertexBuffer(0, rectVertices);
@@ -103,8 +107,8 @@ namespace BlueSkies
 
 		public static void DrawLine(SampleSprite sprite, Vector3 a, Vector3 b)
 		{
-			Vector2 pa = Matrix4.TransformPoint(viewMatrix, new Vector2(a.X, a.Y));
-			Vector2 pb = Matrix4.TransformPoint(viewMatrix, new Vector2(b.X, b.Y));
+			Vector2 pa = Matrix4.TransformPoint(projection * viewMatrix, new Vector2(a.X, a.Y));
+			Vector2 pb = Matrix4.TransformPoint(projection * viewMatrix, new Vector2(b.X, b.Y));
 
 			lineVertices.SetVertices(0, new float[] { pa.X, pa.Y, pb.X, pb.Y });
 			graphics.SetTexture(0, sprite.Texture);
@@ -206,10 +210,11 @@ namespace BlueSkies
 			if (map.NumVert == 0)
 				return;
 
+			Matrix4 m = projection * viewMatrix;
 			float[] p = new float[map.NumVert * 2];
 			for (int i = 0; i < map.NumVert; i++)
 			{
-				Vector2 v = Matrix4.TransformPoint(viewMatrix, new Vector2(map.Positions[i * 2], map.Positions[i * 2 + 1]));
+				Vector2 v = Matrix4.TransformPoint(m, new Vector2(map.Positions[i * 2], map.Positions[i * 2 + 1]));
 				p[i * 2] = v.X;
 				p[i * 2 + 1] = v.Y;
 			}
