@@ -107,8 +107,9 @@ namespace BlueSkies
 
 		public static void DrawLine(SampleSprite sprite, Vector3 a, Vector3 b)
 		{
-			Vector2 pa = Matrix4.TransformPoint(projection * viewMatrix, new Vector2(a.X, a.Y));
-			Vector2 pb = Matrix4.TransformPoint(projection * viewMatrix, new Vector2(b.X, b.Y));
+			Matrix4 m = projection * viewMatrix;
+			Vector2 pa = Matrix4.TransformPoint(m, new Vector2(a.X, a.Y));
+			Vector2 pb = Matrix4.TransformPoint(m, new Vector2(b.X, b.Y));
 
 			lineVertices.SetVertices(0, new float[] { pa.X, pa.Y, pb.X, pb.Y });
 			graphics.SetTexture(0, sprite.Texture);
