@@ -135,7 +135,7 @@ public class GameTest : IDisposable
 		BlueSkiesGame.MusicVolume = 0.5f;
 		BlueSkiesGame.CurrentLevel = level;
 		BlueSkiesGame.NumEnemiesLeft = enemies;
-		BlueSkiesGame.PlayerAvatar = 1;
+		BlueSkiesGame.PlayerAvatar = 2;
 		BlueSkiesGame.MyShip.Cash = cash;
 		BlueSkiesGame.MyShip.LivesLeft = lives;
 		BlueSkiesGame.MyShip.MaxLives = lives;

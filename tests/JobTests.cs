@@ -67,6 +67,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void ArcadeModeStartsALevelWithEveryWeapon()
 	{
+		SaveGame("/Documents/GameArcade.sav", 0, 7, 0, 6);
 		Start();
 
 		string scene = Last(Play("tap 360 402\nwait 20\ntap 360 282\nwait 20\ntap 480 300\nscreen"));
@@ -204,14 +205,19 @@ public class JobTests : GameTest
 		Start();
 
 		Assert.Contains("content/Images/HUD/land.png 480,317", Play(ToContinue + Skip + "screen\nwait 30\nscreen"));
-		Assert.Contains("content/Images/Store/store.png", Last(Play("press Cross\nrelease Cross\nwait 60\nscreen")));
+		string store = Last(Play("press Cross\nrelease Cross\nwait 60\nscreen"));
+		Assert.Contains("content/Images/Store/store.png", store);
+		Assert.Contains("content/Images/Avatars/Wendy/Wendy_Normal.png", store);
 
 		BlueSkiesGame.GroundEnemies.RemoveAllEnemies();
 		BlueSkiesGame.AirEnemies.RemoveAllEnemies();
 		Play("tap 100 400\nwait 60");
-		Assert.Contains("\"Mission Complete!\"", Last(Play("tap 480 272\nwait 60\nscreen")));
+		string complete = Last(Play("tap 480 272\nwait 60\nscreen"));
+		Assert.Contains("\"Mission Complete!\"", complete);
+		Assert.Contains("content/Images/Avatars/Wendy/Wendy_Smile.png", complete);
 		BlueSkiesGame.LoadGame(SaveFile);
 		Assert.Equal(3, BlueSkiesGame.CurrentLevel);
+		Assert.Equal(2, BlueSkiesGame.PlayerAvatar);
 		Assert.Equal(15, BlueSkiesGame.NumEnemiesLeft);
 	}
 
@@ -266,6 +272,7 @@ public class JobTests : GameTest
 		string failed = Last(Play("wait 200\nscreen"));
 		Assert.Contains("\"Mission Failed!\"", failed);
 		Assert.Contains("music content/Music/Lose.mp3", failed);
+		Assert.Contains("content/Images/Avatars/Wendy/Wendy_Frustrated.png", failed);
 		Assert.Contains("\"Chapter 3\"", Last(Play("tap 480 272\nwait 30\nscreen")));
 	}
 

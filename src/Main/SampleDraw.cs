@@ -158,6 +158,7 @@ namespace BlueSkies
 		{
 			SampleSprite sprite = MakeText(text, argb, x, y);
 			DrawSprite(sprite);
+			sprite.Texture.Dispose();
 			sprite.Dispose();
 		}
 
@@ -173,6 +174,7 @@ namespace BlueSkies
 
 			if (textSprites.TryGetValue(key, out sprite))
 			{
+				sprite.Texture.Dispose();
 				sprite.Dispose();
 				textSprites.Remove(key);
 			}
@@ -186,7 +188,10 @@ namespace BlueSkies
 		public static void ClearSprite()
 		{
 			foreach (SampleSprite sprite in textSprites.Values)
+			{
+				sprite.Texture.Dispose();
 				sprite.Dispose();
+			}
 			textSprites.Clear();
 		}
 

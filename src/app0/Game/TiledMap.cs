@@ -919,9 +919,9 @@ namespace BlueSkies
                         else
                         {
                             usetile = GetTile(usetilex, usetiley);
+                            if (GetDamage(usetilex, usetiley) != 0) usetile = usetile + 36 * 4;
                         }
 
-                        if (GetDamage(usetilex, usetiley) != 0) usetile = usetile + 36 * 4;
 
                         
                         float realx = x * widthx;
@@ -930,7 +930,7 @@ namespace BlueSkies
                         float x1, x2, y1, y2;
 
                         int srcx = usetile % tex.numTilesX;
-                        int srcy = usetile / tex.numTilesY;
+                        int srcy = usetile / tex.numTilesX;
 
                         x1 = tex.tileW * srcx;
                         y2 = tex.tileH * srcy;
@@ -1033,7 +1033,7 @@ namespace BlueSkies
 
 
                         int srcx = usetile % tex.numTilesX;
-                        int srcy = usetile / tex.numTilesY;
+                        int srcy = usetile / tex.numTilesX;
 
                         x1 = tex.tileW * srcx;
                         y2 = tex.tileH * srcy;

@@ -1868,7 +1868,9 @@ namespace BlueSkies {
 		
 		public static void StartArcadeMode() {
 		
+			int enemies = NumEnemiesLeft;
 			LoadGame("/Documents/GameArcade.sav");
+			NumEnemiesLeft = enemies;
 			ArcadeMode = true;
 			CurrentLevel = ArcadeLevel;
 			MyShip.Cash = 0;
@@ -5543,8 +5545,6 @@ namespace BlueSkies {
 
 			Buttons.Draw();
 
-			PlayerAvatar = 1;
-			
 			if(PlayerAvatar >= 0) {
 				Vector2 avatarxy = new Vector2(160,112.0f);
 				AvatarList[PlayerAvatar].Update(dTime);
@@ -5590,7 +5590,7 @@ namespace BlueSkies {
 		public static void OnEnterLevelComplete() {
 
 			_state = kState_LevelComplete;
-			PlayerAvatar = kAvatar_Kyle;
+			if(PlayerAvatar < 0) PlayerAvatar = kAvatar_Kyle;
 			AvatarList[PlayerAvatar].SetFace(kFace_Smile);
 			AvatarList[PlayerAvatar].SetState(kAvatarState_Holding);
 
@@ -5699,7 +5699,7 @@ namespace BlueSkies {
 		public static void OnEnterLevelFailed() {
 			
 			_state = kState_LevelFailed;
-			PlayerAvatar = kAvatar_Kyle;
+			if(PlayerAvatar < 0) PlayerAvatar = kAvatar_Kyle;
 			AvatarList[PlayerAvatar].SetFace(kFace_Frustrated);
 			AvatarList[PlayerAvatar].SetState(kAvatarState_Holding);
 
