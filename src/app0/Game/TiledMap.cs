@@ -922,7 +922,6 @@ namespace BlueSkies
                             if (GetDamage(usetilex, usetiley) != 0) usetile = usetile + 36 * 4;
                         }
 
-
                         
                         float realx = x * widthx;
                
