@@ -138,8 +138,6 @@
 		{
 			GameTexture g = Faces[CurrentFace];
 			
-			Texture2D t = g.Texture;
-			
 			g.drawAtPointScale(p.X, p.Y, Scale, 0);
 		}
 		

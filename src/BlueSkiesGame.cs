@@ -659,7 +659,7 @@ namespace BlueSkies {
 		
 		// avatars
 
-		public static Avatar[] AvatarList = new Avatar[(int)9];
+		public static Avatar[] AvatarList = new Avatar[9];
 		
 		// enemy fire delay
 		
@@ -1888,23 +1888,21 @@ namespace BlueSkies {
 		public static void MakePage1() {
 			Buttons.RemoveAllButtons();
 			
-			GameButton tempbutton = null;
-			
 			Vector2 start = new Vector2(360,472);
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Options,(int)TextureNames.kTexture_OptionsHi,start, 3);
+			Buttons.CreateButton((int)TextureNames.kTexture_Options,(int)TextureNames.kTexture_OptionsHi,start, 3);
 			
 			start.Y -= 70.0f;
 			
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_ArcadeMode,(int)TextureNames.kTexture_ArcadeModeHi,start,2);
+			Buttons.CreateButton((int)TextureNames.kTexture_ArcadeMode,(int)TextureNames.kTexture_ArcadeModeHi,start,2);
 			
 			start.Y -= 70.0f;
 			
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_NewStory, (int)TextureNames.kTexture_NewStoryHi, start,1);
+			Buttons.CreateButton((int)TextureNames.kTexture_NewStory, (int)TextureNames.kTexture_NewStoryHi, start,1);
 			
 			start.Y -= 70.0f;
 			
 			if(HasSaveGame) {
-				tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_ContinueStory, (int)TextureNames.kTexture_ContinueStoryHi, start,0);
+				Buttons.CreateButton((int)TextureNames.kTexture_ContinueStory, (int)TextureNames.kTexture_ContinueStoryHi, start,0);
 			}
 			
 			Buttons.CurrentButton = 0;
@@ -1920,15 +1918,15 @@ namespace BlueSkies {
 				
 				start.X = 360;
 				start.Y = 462;
-				GameButton tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_No,(int)TextureNames.kTexture_NoHi,start, 12);
+				Buttons.CreateButton((int)TextureNames.kTexture_No,(int)TextureNames.kTexture_NoHi,start, 12);
 				
 				start.Y -= 70.0f;
 				
-				tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Yes,(int)TextureNames.kTexture_YesHi,start,11);
+				Buttons.CreateButton((int)TextureNames.kTexture_Yes,(int)TextureNames.kTexture_YesHi,start,11);
 				
 				start.Y -= 70.0f;
 				
-				tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_ProgressLost,(int)TextureNames.kTexture_ProgressLost,start,10);
+				Buttons.CreateButton((int)TextureNames.kTexture_ProgressLost,(int)TextureNames.kTexture_ProgressLost,start,10);
 				
 				Buttons.CurrentPage = 1;
 				Buttons.CurrentButton = 0;
@@ -1945,15 +1943,15 @@ namespace BlueSkies {
 			
 			start.X = 360;
 			start.Y = 422;
-			GameButton tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Hard,(int)TextureNames.kTexture_HardHi,start, 6);
+			Buttons.CreateButton((int)TextureNames.kTexture_Hard,(int)TextureNames.kTexture_HardHi,start, 6);
 			
 			start.Y -= 70.0f;
 			
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Normal,(int)TextureNames.kTexture_NormalHi,start,5);
+			Buttons.CreateButton((int)TextureNames.kTexture_Normal,(int)TextureNames.kTexture_NormalHi,start,5);
 			
 			start.Y -= 70.0f;
 			
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Easy,(int)TextureNames.kTexture_EasyHi,start,4);
+			Buttons.CreateButton((int)TextureNames.kTexture_Easy,(int)TextureNames.kTexture_EasyHi,start,4);
 			
 			Buttons.CurrentPage = 2;
 			Buttons.CurrentButton = 0;
@@ -1967,15 +1965,15 @@ namespace BlueSkies {
 			
 			start.X = 360;
 			start.Y = 422;
-			GameButton tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Hard,(int)TextureNames.kTexture_HardHi,start, 9);
+			Buttons.CreateButton((int)TextureNames.kTexture_Hard,(int)TextureNames.kTexture_HardHi,start, 9);
 			
 			start.Y -= 70.0f;
 			
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Normal,(int)TextureNames.kTexture_NormalHi,start,8);
+			Buttons.CreateButton((int)TextureNames.kTexture_Normal,(int)TextureNames.kTexture_NormalHi,start,8);
 			
 			start.Y -= 70.0f;
 			
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Easy,(int)TextureNames.kTexture_EasyHi,start,7);
+			Buttons.CreateButton((int)TextureNames.kTexture_Easy,(int)TextureNames.kTexture_EasyHi,start,7);
 			
 			Buttons.CurrentPage = 3;
 			Buttons.CurrentButton = 0;
@@ -2095,31 +2093,29 @@ namespace BlueSkies {
 		public static void MakeOptionsMenuButtons() {
 			Buttons.RemoveAllButtons();
 			
-			GameButton tempbutton = null;
-				
 			Vector2 start = new Vector2(50,30);
 			
 			//Back button
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_BackButton,(int)TextureNames.kTexture_BackButton,start, 0);
+			Buttons.CreateButton((int)TextureNames.kTexture_BackButton,(int)TextureNames.kTexture_BackButton,start, 0);
 				
 			
 			Vector2 start2 = new Vector2(440,472);
 			
 			// Controls button
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_ControlsButton,(int)TextureNames.kTexture_ControlsButton,start2, 1);
+			Buttons.CreateButton((int)TextureNames.kTexture_ControlsButton,(int)TextureNames.kTexture_ControlsButton,start2, 1);
 			
 			Vector2 start4 = new Vector2(230,140);
 			
 			if(TiltOn) 
-				tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_TiltOn,(int)TextureNames.kTexture_TiltOn,start4, 2);
+				Buttons.CreateButton((int)TextureNames.kTexture_TiltOn,(int)TextureNames.kTexture_TiltOn,start4, 2);
 			else
-				tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_TiltOff,(int)TextureNames.kTexture_TiltOff,start4, 2);
+				Buttons.CreateButton((int)TextureNames.kTexture_TiltOff,(int)TextureNames.kTexture_TiltOff,start4, 2);
 			
 			Vector2 start3 = new Vector2(600,140);
 			
 			// Calibrate button
 			if(TiltOn)
-				tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Calibrate,(int)TextureNames.kTexture_Calibrate,start3, 3);
+				Buttons.CreateButton((int)TextureNames.kTexture_Calibrate,(int)TextureNames.kTexture_Calibrate,start3, 3);
 		}
 		
 		public static void OnEnterOptionsMenu() {
@@ -2250,8 +2246,6 @@ namespace BlueSkies {
 			}
 				
 			using(System.IO.FileStream fs = System.IO.File.Open(filename, System.IO.FileMode.Open)) {
-				Craft playerCraft = MyShip;
-				
 				System.IO.BinaryReader settings = new System.IO.BinaryReader(fs);
 				
 				SoundVolume = settings.ReadSingle();
@@ -2327,8 +2321,6 @@ namespace BlueSkies {
 			}
 				
 			using(System.IO.FileStream fs = System.IO.File.Open(OPTIONS_SAVE_FILE, System.IO.FileMode.Open)) {
-				Craft playerCraft = MyShip;
-				
 				System.IO.BinaryReader settings = new System.IO.BinaryReader(fs);
 				
 				SoundVolume = settings.ReadSingle();
@@ -2363,41 +2355,41 @@ namespace BlueSkies {
 		}
 		
 		public static void LoadAvatars() {
-			AvatarList[(int)kAvatar_Kyle] = new Avatar("Images/Avatars/Kyle/Kyle");
-			AvatarList[(int)kAvatar_Kyle].Load();
-			AvatarList[(int)kAvatar_Kyle].SpeechSound = 0;
+			AvatarList[kAvatar_Kyle] = new Avatar("Images/Avatars/Kyle/Kyle");
+			AvatarList[kAvatar_Kyle].Load();
+			AvatarList[kAvatar_Kyle].SpeechSound = 0;
 			
-			AvatarList[(int)kAvatar_Jake] = new Avatar("Images/Avatars/Jake/Jake");
-			AvatarList[(int)kAvatar_Jake].Load();
-			AvatarList[(int)kAvatar_Jake].SpeechSound = 0;
+			AvatarList[kAvatar_Jake] = new Avatar("Images/Avatars/Jake/Jake");
+			AvatarList[kAvatar_Jake].Load();
+			AvatarList[kAvatar_Jake].SpeechSound = 0;
 			
-			AvatarList[(int)kAvatar_Wendy] = new Avatar("Images/Avatars/Wendy/Wendy");
-			AvatarList[(int)kAvatar_Wendy].Load();
-			AvatarList[(int)kAvatar_Wendy].SpeechSound = 5;
+			AvatarList[kAvatar_Wendy] = new Avatar("Images/Avatars/Wendy/Wendy");
+			AvatarList[kAvatar_Wendy].Load();
+			AvatarList[kAvatar_Wendy].SpeechSound = 5;
 			
-			AvatarList[(int)kAvatar_Sarah] = new Avatar("Images/Avatars/Sarah/Sarah");
-			AvatarList[(int)kAvatar_Sarah].Load();
-			AvatarList[(int)kAvatar_Sarah].SpeechSound = 5;
+			AvatarList[kAvatar_Sarah] = new Avatar("Images/Avatars/Sarah/Sarah");
+			AvatarList[kAvatar_Sarah].Load();
+			AvatarList[kAvatar_Sarah].SpeechSound = 5;
 
-			AvatarList[(int)kAvatar_Harris] = new Avatar("Images/Avatars/Harris/Harris");
-			AvatarList[(int)kAvatar_Harris].LoadHarris();
-			AvatarList[(int)kAvatar_Harris].SpeechSound = 10;
+			AvatarList[kAvatar_Harris] = new Avatar("Images/Avatars/Harris/Harris");
+			AvatarList[kAvatar_Harris].LoadHarris();
+			AvatarList[kAvatar_Harris].SpeechSound = 10;
 			
-			AvatarList[(int)kAvatar_Rachel] = new Avatar("Images/Avatars/Rachel/Rachel");
-			AvatarList[(int)kAvatar_Rachel].LoadEvil();
-			AvatarList[(int)kAvatar_Rachel].SpeechSound = 5;
+			AvatarList[kAvatar_Rachel] = new Avatar("Images/Avatars/Rachel/Rachel");
+			AvatarList[kAvatar_Rachel].LoadEvil();
+			AvatarList[kAvatar_Rachel].SpeechSound = 5;
 			
-			AvatarList[(int)kAvatar_Hans] = new Avatar("Images/Avatars/Hans/Hans");
-			AvatarList[(int)kAvatar_Hans].LoadEvil();
-			AvatarList[(int)kAvatar_Hans].SpeechSound = 15;
+			AvatarList[kAvatar_Hans] = new Avatar("Images/Avatars/Hans/Hans");
+			AvatarList[kAvatar_Hans].LoadEvil();
+			AvatarList[kAvatar_Hans].SpeechSound = 15;
 
-			AvatarList[(int)kAvatar_Takeshi] = new Avatar("Images/Avatars/Takeshi/Takeshi");
-			AvatarList[(int)kAvatar_Takeshi].LoadEvil();
-			AvatarList[(int)kAvatar_Takeshi].SpeechSound = 15;
+			AvatarList[kAvatar_Takeshi] = new Avatar("Images/Avatars/Takeshi/Takeshi");
+			AvatarList[kAvatar_Takeshi].LoadEvil();
+			AvatarList[kAvatar_Takeshi].SpeechSound = 15;
 
-			AvatarList[(int)kAvatar_Bruno] = new Avatar("Images/Avatars/Bruno/Bruno");
-			AvatarList[(int)kAvatar_Bruno].LoadEvil();
-			AvatarList[(int)kAvatar_Bruno].SpeechSound = 15;
+			AvatarList[kAvatar_Bruno] = new Avatar("Images/Avatars/Bruno/Bruno");
+			AvatarList[kAvatar_Bruno].LoadEvil();
+			AvatarList[kAvatar_Bruno].SpeechSound = 15;
 
 			PlayerAvatar = -1;
 		}
@@ -3549,7 +3541,7 @@ namespace BlueSkies {
 			
 			differencex = -60 * xboardcoords[closestBaseNumber]/closestBase;
 			differencey = 60 * yboardcoords[closestBaseNumber]/closestBase;
-			rotation = (float)(System.Math.Atan2((double)differencey, (double)differencex));
+			rotation = (float)System.Math.Atan2(differencey, differencex);
 			rotation2 = RadianToDegree(rotation);
 			float rotation3 = rotation2 - 90.0f;
 			
@@ -3584,7 +3576,7 @@ namespace BlueSkies {
 				
 				differencex = -100.0f * differencex/distance;
 				differencey = 100 * differencey/distance;
-				rotation = (float)(System.Math.Atan2((double)differencey, (double)differencex));
+				rotation = (float)System.Math.Atan2(differencey, differencex);
 				rotation2 = RadianToDegree(rotation);
 				float rotation3 = rotation2 - 90.0f;
 				
@@ -3778,8 +3770,7 @@ namespace BlueSkies {
 		}
 		
 		public static void DrawTexture(int texture, Vector2 p) {
-			GameTexture tempBar = Textures[texture];
-			tempBar.drawAtPointScale(p.X,p.Y,1.0f,0.0f);
+			Textures[texture].drawAtPointScale(p.X,p.Y,1.0f,0.0f);
 		}
 		
 		public static void DrawTextureInRect(int texture, Rectangle rect) {
@@ -3789,20 +3780,16 @@ namespace BlueSkies {
 		public static void DrawRain(int texture,Rectangle rect) {
 			int x = randNum.Next(150);
 			int y = randNum.Next(150);
-			GameTexture tempBar = Textures[texture];
-			tempBar.drawAtPointScale(480 + x,272 + y,10.0f,0.0f);
+			Textures[texture].drawAtPointScale(480 + x,272 + y,10.0f,0.0f);
 		}
 				
 		public static void DrawSprite(int texture, Vector2 pos, float Rotation, Vector2 pos2, float Rotation2) {
-			Matrix4 k = Matrix4.Identity;
-			
-			k = Matrix4.Translation(new Vector3(480.0f,272.0f,0.0f)) *
+			Matrix4 k = Matrix4.Translation(new Vector3(480.0f,272.0f,0.0f)) *
 				Matrix4.RotationZ(DegreeToRadian(-Rotation)) *
 				Matrix4.Translation(new Vector3(pos.X,pos.Y,0.0f)) *
 				Matrix4.RotationZ(DegreeToRadian(Rotation2 + 180.0f));
 		                                                       
-			GameTexture tempBar = Textures[texture];
-			tempBar.drawAtPoint(0,0,k);
+			Textures[texture].drawAtPoint(0,0,k);
 		}
 		
 		
@@ -3997,7 +3984,7 @@ namespace BlueSkies {
 			realpos2.X = 15.0f;
 			realpos2.Y = 422.0f;
 			
-			float fraction = (float)MyShip.Health/100.0f;
+			float fraction = MyShip.Health/100.0f;
 			
 			Rectangle realrect = new Rectangle((int)realpos2.X-7,(int)realpos2.Y-64-10+(int)(((1.0f - fraction)*150.0f)),14,(int)(fraction*150.0f));
 			DrawTextureInRect((int)TextureNames.kTexture_HealthLevel, realrect);
@@ -4013,7 +4000,7 @@ namespace BlueSkies {
 			
 				
 			if(MyShip.Fuel > 0) {
-				fraction = (float)MyShip.Fuel/400.0f;
+				fraction = MyShip.Fuel/400.0f;
 				if(BoostTime > 0) Textures[(int)TextureNames.kTexture_HealthLevel].drawInRectColor((int)realpos2.X-7,(int)realpos2.Y-75+(int)(((1-fraction)*150)),14,(int)(fraction*150.0f),255,0,255,255);
 					else Textures[(int)TextureNames.kTexture_HealthLevel].drawInRectColor((int)realpos2.X-7,(int)realpos2.Y-75+(int)(((1-fraction)*150)),14,(int)(fraction*150.0f),0,255,0,255);
 				DrawTexture((int)TextureNames.kTexture_FuelBar, realpos2);			
@@ -4128,12 +4115,12 @@ namespace BlueSkies {
 		
 			GamePadData data = GamePad.GetData(0);
 			
-			if(((int)data.Buttons & (int)GamePadButtons.L) != 0 && BombPressed == false) {
+			if((data.Buttons & GamePadButtons.L) != 0 && BombPressed == false) {
 				BombPressed = true;
 				MyShip.BombFireDelay = 0.0f;
 			}
 
-			if(((int)data.Buttons & (int)GamePadButtons.L) == 0 && BombPressed == true) BombPressed = false;
+			if((data.Buttons & GamePadButtons.L) == 0 && BombPressed == true) BombPressed = false;
 
 			if(BombPressed == true) {
 				MyShip.BombFireDelay -= dTime;
@@ -4143,12 +4130,12 @@ namespace BlueSkies {
 				}
 			}
 
-			if(((int)data.Buttons & (int)GamePadButtons.R) != 0 && MissilePressed == false) {
+			if((data.Buttons & GamePadButtons.R) != 0 && MissilePressed == false) {
 				MissilePressed = true;
 				MyShip.MissileFireDelay = 0.0f;
 			}
 
-			if(((int)data.Buttons & (int)GamePadButtons.R) == 0 && MissilePressed == true) MissilePressed = false;
+			if((data.Buttons & GamePadButtons.R) == 0 && MissilePressed == true) MissilePressed = false;
 
 			if(MissilePressed == true) {
 				MyShip.MissileFireDelay -= dTime;
@@ -4158,27 +4145,27 @@ namespace BlueSkies {
 				}
 			}
 
-			if(((int)data.Buttons & (int)GamePadButtons.Left) != 0 && NextBombPressed == false) {
+			if((data.Buttons & GamePadButtons.Left) != 0 && NextBombPressed == false) {
 				NextBomb();
 				NextBombPressed = true;
 			}
 
-			if(((int)data.Buttons & (int)GamePadButtons.Left) == 0 && NextBombPressed == true) NextBombPressed = false;
+			if((data.Buttons & GamePadButtons.Left) == 0 && NextBombPressed == true) NextBombPressed = false;
 
-			if(((int)data.Buttons & (int)GamePadButtons.Right) != 0 && NextMissilePressed == false) {
+			if((data.Buttons & GamePadButtons.Right) != 0 && NextMissilePressed == false) {
 				NextMissile();
 				NextMissilePressed = true;
 			}
 
-			if(((int)data.Buttons & (int)GamePadButtons.Right) == 0 && NextMissilePressed == true) NextMissilePressed = false;
+			if((data.Buttons & GamePadButtons.Right) == 0 && NextMissilePressed == true) NextMissilePressed = false;
 			
-			if(((int)data.ButtonsUp & (int)GamePadButtons.Triangle) != 0)
+			if((data.ButtonsUp & GamePadButtons.Triangle) != 0)
 			{
 				BoostTime = 5.0f;
 			}
 		
 			if(closestBase < 64.0f) {
-				if(((int)data.ButtonsUp & (int)GamePadButtons.Cross) != 0) {
+				if((data.ButtonsUp & GamePadButtons.Cross) != 0) {
 					MyShip.Landing = true;
 					LandingPosition = TiledMap.BaseList[closestBaseNumber];
 					LandingPosition.X += 26.0f;
@@ -4244,8 +4231,8 @@ namespace BlueSkies {
 				lastPos.X = 120.0f;
 				lastPos.Y = 208;
 				SampleDraw.DrawText("Kyle",0xFFFFFFFF,(int)lastPos.X,310);
-				AvatarList[(int)kAvatar_Kyle].Update(dTime);
-				AvatarList[(int)kAvatar_Kyle].Draw(lastPos);
+				AvatarList[kAvatar_Kyle].Update(dTime);
+				AvatarList[kAvatar_Kyle].Draw(lastPos);
 			}
 			
 			if((PlayerAvatar == 1) || (PlayerAvatar == -1))
@@ -4253,8 +4240,8 @@ namespace BlueSkies {
 				lastPos.X = 360.0f;
 				lastPos.Y = 208;
 				SampleDraw.DrawText("Jake",0xFFFFFFFF,(int)lastPos.X,310);
-				AvatarList[(int)kAvatar_Jake].Update(dTime);
-				AvatarList[(int)kAvatar_Jake].Draw(lastPos);
+				AvatarList[kAvatar_Jake].Update(dTime);
+				AvatarList[kAvatar_Jake].Draw(lastPos);
 			}
 			
 			if((PlayerAvatar == 2) || (PlayerAvatar == -1))
@@ -4262,8 +4249,8 @@ namespace BlueSkies {
 				lastPos.X = 600.0f;
 				lastPos.Y = 208;
 				SampleDraw.DrawText("Wendy",0xFFFFFFFF,(int)lastPos.X,310);
-				AvatarList[(int)kAvatar_Wendy].Update(dTime);
-				AvatarList[(int)kAvatar_Wendy].Draw(lastPos);
+				AvatarList[kAvatar_Wendy].Update(dTime);
+				AvatarList[kAvatar_Wendy].Draw(lastPos);
 			}
 			
 			if((PlayerAvatar == 3) || (PlayerAvatar == -1))
@@ -4271,8 +4258,8 @@ namespace BlueSkies {
 				lastPos.X = 840.0f;
 				lastPos.Y = 208;
 				SampleDraw.DrawText("Sarah",0xFFFFFFFF,(int)lastPos.X,310);
-				AvatarList[(int)kAvatar_Sarah].Update(dTime);
-				AvatarList[(int)kAvatar_Sarah].Draw(lastPos);
+				AvatarList[kAvatar_Sarah].Update(dTime);
+				AvatarList[kAvatar_Sarah].Draw(lastPos);
 			}
 			
 			if(PlayerAvatar == -1)
@@ -4293,29 +4280,29 @@ namespace BlueSkies {
 				if(positionx > 0 && positionx <= Yspacing)
 				{
 					PlayerAvatar = 0;
-					AvatarList[(int)kAvatar_Kyle].SetFace(kFace_Smile);
-					AvatarList[(int)kAvatar_Kyle].SetState(kAvatarState_Holding);
+					AvatarList[kAvatar_Kyle].SetFace(kFace_Smile);
+					AvatarList[kAvatar_Kyle].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 				if(positionx > Yspacing && positionx <= 480)
 				{
 					PlayerAvatar = 1;
-					AvatarList[(int)kAvatar_Jake].SetFace(kFace_Smile);
-					AvatarList[(int)kAvatar_Jake].SetState(kAvatarState_Holding);
+					AvatarList[kAvatar_Jake].SetFace(kFace_Smile);
+					AvatarList[kAvatar_Jake].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 				if(positionx > 480 && positionx <= 720)
 				{
 					PlayerAvatar = 2;
-					AvatarList[(int)kAvatar_Wendy].SetFace(kFace_Smile);
-					AvatarList[(int)kAvatar_Wendy].SetState(kAvatarState_Holding);
+					AvatarList[kAvatar_Wendy].SetFace(kFace_Smile);
+					AvatarList[kAvatar_Wendy].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 				if(positionx > 720 && positionx <= 960)
 				{
 					PlayerAvatar = 3;
-					AvatarList[(int)kAvatar_Sarah].SetFace(kFace_Smile);
-					AvatarList[(int)kAvatar_Sarah].SetState(kAvatarState_Holding);
+					AvatarList[kAvatar_Sarah].SetFace(kFace_Smile);
+					AvatarList[kAvatar_Sarah].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 			}
@@ -4376,7 +4363,7 @@ namespace BlueSkies {
 			}
 			
 			GamePadData data = GamePad.GetData(0);
-            if (((int)data.ButtonsUp & (int)GamePadButtons.Cross) != 0)
+            if ((data.ButtonsUp & GamePadButtons.Cross) != 0)
             {
 				FadeOut();
 				return;
@@ -4471,7 +4458,7 @@ namespace BlueSkies {
 					
 					if(templine.FontNumber == 0) {
 						SampleDraw.DrawTextAndRemove(tempstr, 0xFFFFFFFF, x,y);
-						y += (int)(52);
+						y += 52;
 					} else {
 						SampleDraw.DrawTextAndRemove(tempstr, 0xFFFFFFFF, x,y);
 					}
@@ -4480,7 +4467,7 @@ namespace BlueSkies {
 					
 				}
 
-				y += (int)(52);
+				y += 52;
 			}
 
 			SampleDraw.DrawTextAndRemove("Skip", 0xFFFFFFFF, 880,55);
@@ -5300,31 +5287,29 @@ namespace BlueSkies {
 			MyShip.Rearm();
 			MyShip.Landing = false;
 			
-			GameButton tempbutton;
-			
 			Vector2 pos = new Vector2(0,0);
 			
 			pos.X = 740;
 			pos.Y = 10;
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_Abort,
+			Buttons.CreateButton((int)TextureNames.kTexture_Abort,
 				(int)TextureNames.kTexture_AbortHi,pos,0);
 			
 			pos.X = 580;
 			pos.Y = 500;
 
-			tempbutton =Buttons.CreateButton((int)TextureNames.kTexture_Purchase,
+			Buttons.CreateButton((int)TextureNames.kTexture_Purchase,
 				(int)TextureNames.kTexture_PurchaseHi,pos,1);
 				
 			pos.X = 375;
 			pos.Y = 500;
 			
-			tempbutton =Buttons.CreateButton((int)TextureNames.kTexture_StorePrev,
+			Buttons.CreateButton((int)TextureNames.kTexture_StorePrev,
 				(int)TextureNames.kTexture_StorePrevHi,pos,2);
 				
 			pos.X = 860;
 			pos.Y = 500;
 			
-			tempbutton =Buttons.CreateButton((int)TextureNames.kTexture_StoreNext,
+			Buttons.CreateButton((int)TextureNames.kTexture_StoreNext,
 				(int)TextureNames.kTexture_StoreNextHi,pos,3);
 				
 			soundPlayer[(int)SoundNames.kSound_ChopperLoop].Volume = 0.00f*SoundVolume;
@@ -5358,56 +5343,48 @@ namespace BlueSkies {
 				case 1: // Missile 3
 					DrawItemTexture((int)TextureNames.kTexture_BuyMissile);
 					text = string.Format("Level 3 Missile  ${0:d}",ItemPrices[1]);
-					Vector2 pos = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 				
 				case 2: // Missile 4
 					DrawItemTexture((int)TextureNames.kTexture_BuyMissile);
 					text = string.Format("Level 4 Missile  ${0:d}",ItemPrices[2]);
-					Vector2 pos2 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 				
 				case 3: // Missile 5
 					DrawItemTexture((int)TextureNames.kTexture_BuyMissile);
 					text = string.Format("Level 5 Missile  ${0:d}",ItemPrices[3]);
-					Vector2 pos3 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 						
 				case 4: // Bomb 2
 					DrawItemTexture((int)TextureNames.kTexture_BuyBomb);
 					text = string.Format("Level 2 Bomb  ${0:d}",ItemPrices[4]);
-					Vector2 pos4 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 				
 				case 5: // Bomb 3
 					DrawItemTexture((int)TextureNames.kTexture_BuyBomb);
 					text = string.Format("Level 3 Bomb  ${0:d}",ItemPrices[5]);
-					Vector2 pos5 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 				
 				case 6: // Bomb 4
 					DrawItemTexture((int)TextureNames.kTexture_BuyBomb);
 					text = string.Format("Level 4 Bomb  ${0:d}",ItemPrices[6]);
-					Vector2 pos6 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 				
 				case 7: // Bomb 5
 					DrawItemTexture((int)TextureNames.kTexture_BuyBomb);
 					text = string.Format("Level 5 Bomb  ${0:d}",ItemPrices[7]);
-					Vector2 pos7 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 				
 				case 8: // Extra Helicopter
 					DrawItemTexture((int)TextureNames.kTexture_BuyHeli);
 					text = string.Format("Extra Helicopter  ${0:d}",ItemPrices[8]);
-					Vector2 pos8 = new Vector2(330*ScreenWidthFactor,70.0f*ScreenHeightFactor);
 					SampleDraw.DrawTextAndRemove(text,0xFFFFFFFF,650,410);
 				break;
 
@@ -5539,7 +5516,6 @@ namespace BlueSkies {
 		}
 		
 		public static void RenderStoreMenu() {
-			Rectangle realrect = new Rectangle(0,0,screenWidth,screenHeight);
 			GameTexture combatTexture = Textures[(int)TextureNames.kTexture_Store];
 			combatTexture.drawAtPoint(480.0f,272.0f);
 
@@ -5554,14 +5530,12 @@ namespace BlueSkies {
 			}
 			
 			DrawCurrentItem();
-			GameTexture tempBar;
 			
 			if((PurchaseItem == 9) ||	// Stats can't be purchased
 				(PurchaseItem < 4 && MyShip.MissilesPurchased[PurchaseItem+1] == 1) ||	// Missile already purchased 
 				((PurchaseItem >= 4 && PurchaseItem <= 7) && MyShip.BombsPurchased[PurchaseItem-3] == 1)) {
 					
-					tempBar = Textures[(int)TextureNames.kTexture_Purchased];
-					tempBar.drawAtPoint(660.0f, 515.0f);
+					Textures[(int)TextureNames.kTexture_Purchased].drawAtPoint(660.0f, 515.0f);
 			} 
 
 			string temp = string.Format("${0:d}",MyShip.Cash);
@@ -5628,7 +5602,7 @@ namespace BlueSkies {
 			SampleDraw.DrawTextAndRemove("Tap to continue!",0xFFFFFFFF,halfscreenWidth,420);
 			
 			GamePadData data = GamePad.GetData(0);
-            if (((int)data.ButtonsUp & (int)GamePadButtons.Cross) != 0)
+            if ((data.ButtonsUp & GamePadButtons.Cross) != 0)
             {
 				InputLevelComplete(0,0);
             }
@@ -5734,7 +5708,7 @@ namespace BlueSkies {
 			SampleDraw.DrawTextAndRemove("Tap to continue!",0xFFFFFFFF,halfscreenWidth,420);
 			
 			GamePadData data = GamePad.GetData(0);
-            if (((int)data.ButtonsUp & (int)GamePadButtons.Cross) != 0)
+            if ((data.ButtonsUp & GamePadButtons.Cross) != 0)
             {
 				InputLevelComplete(0,0);
             }
@@ -5772,7 +5746,6 @@ namespace BlueSkies {
 		}
 		
 		public static void RenderSplashMenu() {
-			Rectangle realrect = new Rectangle(0,0,320,480);
 			GameTexture combatTexture = Textures[4];
 			combatTexture.drawAtPoint(480.0f,272.0f);
 	
@@ -5800,12 +5773,10 @@ namespace BlueSkies {
 		public static void MakeControlsMenuButtons() {
 			Buttons.RemoveAllButtons();
 			
-			GameButton tempbutton = null;
-				
 			Vector2 start = new Vector2(50,30);
 			
 			//Back button
-			tempbutton = Buttons.CreateButton((int)TextureNames.kTexture_BackButton,(int)TextureNames.kTexture_BackButton,start, 0);
+			Buttons.CreateButton((int)TextureNames.kTexture_BackButton,(int)TextureNames.kTexture_BackButton,start, 0);
 			
 		}
 		

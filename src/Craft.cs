@@ -207,7 +207,7 @@ namespace BlueSkies
 		{
 			// Update camera position
 			Vector2 drawposition;
-			drawposition.X = BlueSkiesGame.CameraPosition.X - this.Position.X;;
+			drawposition.X = BlueSkiesGame.CameraPosition.X - this.Position.X;
 			drawposition.Y = BlueSkiesGame.CameraPosition.Y - this.Position.Y;
 			
 			Vector2 normal;

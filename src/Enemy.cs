@@ -59,7 +59,7 @@ namespace BlueSkies
 						p.Life = 1;
 						p.Scale = 0.5f;
 						p.AnimationSpeed = 20;
-						p.Rotation = (float) BlueSkiesGame.randNum.Next(360);
+						p.Rotation = BlueSkiesGame.randNum.Next(360);
 					}
 					else
 					{
@@ -72,7 +72,7 @@ namespace BlueSkies
 						
 						if (Math.Abs(x) < 300 && Math.Abs(y) < 300 && BlueSkiesGame.MyShip.Landing == false)
 						{
-							angle = (float) Math.Atan2((float)y,(float)x);
+							angle = (float)Math.Atan2(y,x);
 							realangle = angle / (float)Math.PI * 180.0f;
 							angleto = realangle - 90 - Rotation;
 							
@@ -101,7 +101,7 @@ namespace BlueSkies
 				case 1:
 					if (Math.Abs(x) < 300 && Math.Abs(y) < 300)
 					{
-						angle = (float) Math.Atan2((float)y,(float)x);
+						angle = (float)Math.Atan2(y,x);
 						realangle = angle / (float)Math.PI * 180.0f;
 						angleto = realangle - 90 - Rotation;
 							
@@ -128,7 +128,7 @@ namespace BlueSkies
 				case 12:
 					if (Math.Abs(x) < 300 && Math.Abs(y) < 300)
 					{
-						angle = (float) Math.Atan2((float)y,(float)x);
+						angle = (float)Math.Atan2(y,x);
 						realangle = angle / (float)Math.PI * 180.0f;
 						angleto = realangle - 90 - Rotation;
 							
@@ -285,7 +285,7 @@ namespace BlueSkies
 				p.Life = 100;
 				p.Scale = 0.5f + (BlueSkiesGame.randNum.Next(100)/200.0f);
 				p.AnimationSpeed = 20 + BlueSkiesGame.randNum.Next(10);
-				p.Rotation = (float) BlueSkiesGame.randNum.Next(360);
+				p.Rotation = BlueSkiesGame.randNum.Next(360);
 			}
 			if (Altitude < 20)
 			{
@@ -332,7 +332,7 @@ namespace BlueSkies
 		float realangle;
 		float angletocraft;
 		
-		angle = (float) Math.Atan2((float)y,(float)x);
+		angle = (float)Math.Atan2(y,x);
 		realangle = angle / (float)Math.PI * 180.0f;
 		angletocraft = realangle - Rotation;
 		angletocraft += (BlueSkiesGame.randNum.Next(40)-20);

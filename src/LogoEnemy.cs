@@ -8,8 +8,6 @@ namespace BlueSkies
 		
 		public void Move(float ticks)
 		{
-			Vector2 stickdir = new Vector2(0,0);
-			
 			Position.Y -= ticks*100;
 			
 			if (Position.Y < -500)

@@ -275,8 +275,6 @@ namespace BlueSkies
         // load a map from disk
         public void Load(String filename)
         {
-            byte[] buf = new byte[8];
-
             int width, height;
             byte headersize;
             byte mapversion;
@@ -377,7 +375,6 @@ namespace BlueSkies
             int count = 0;
             int l;
             int m;
-            int n;
             int q = 0;
 
             byte t = GetSmoothTile(x, y);
@@ -749,8 +746,8 @@ namespace BlueSkies
             {
                 for (x = 0; x < MapWidth; x++)
                 {
-                    Coord[0] = 2.0f * ((float)x) / ((float)MapWidth);    // get the fractal coordinates
-                    Coord[1] = 2.0f * ((float)y) / ((float)MapHeight);   // the (x,y) coordinates
+                    Coord[0] = 2.0f * x / MapWidth;    // get the fractal coordinates
+                    Coord[1] = 2.0f * y / MapHeight;   // the (x,y) coordinates
                     float level = Fractal.fBm(Coord, 10f);                    // get the fractal noise
 
                     byte grayscale = (byte)Math.Max(0.0f, Math.Min(255.0f, (level + 1) * 128.0f));
@@ -885,14 +882,13 @@ namespace BlueSkies
             int usetilex;
             int usetiley;
 
-            Vector2 rectPosition = new Vector2(0, 0);
             GameTexture tex = TileTexture;
             Texture2D Texture = tex.Texture;
 
 
             // fudge these to remove edging problems
-            float expandx = 0.5f / ((float)Texture.Width);
-            float expandy = 0.5f / ((float)Texture.Height);
+            float expandx = 0.5f / Texture.Width;
+            float expandy = 0.5f / Texture.Height;
 
             worldx = -tx;
             worldy = -ty;
@@ -985,14 +981,13 @@ namespace BlueSkies
             int usetiley;
             byte damage;
 
-            Vector2 rectPosition = new Vector2(0, 0);
             GameTexture tex = DamageTexture;
             Texture2D Texture = tex.Texture;
 
 
             // fudge these to remove edging problems
-            float expandx = 0.5f / ((float)Texture.Width);
-            float expandy = 0.5f / ((float)Texture.Height);
+            float expandx = 0.5f / Texture.Width;
+            float expandy = 0.5f / Texture.Height;
 
             worldx = -tx;
             worldy = -ty;
@@ -1090,9 +1085,8 @@ namespace BlueSkies
             byte usetile;
 
 
-            Vector2 rectPosition = new Vector2(0, 0);
-            BlueSkies.SampleDraw.WaterCameraPosition.X = (float)wx;
-            BlueSkies.SampleDraw.WaterCameraPosition.Y = (float)wy;
+            BlueSkies.SampleDraw.WaterCameraPosition.X = wx;
+            BlueSkies.SampleDraw.WaterCameraPosition.Y = wy;
 
             GameTexture tex = BlueSkies.BlueSkiesGame.Textures[texture];
 
@@ -1103,8 +1097,8 @@ namespace BlueSkies
 
 
             // fudge these to remove edging problems
-            float expandx = 0.5f / ((float)Texture.Width)*2;
-            float expandy = 0.5f / ((float)Texture.Height)*2;
+            float expandx = 0.5f / Texture.Width*2;
+            float expandy = 0.5f / Texture.Height*2;
 
             worldx = -tx;
             worldy = -ty;
@@ -1160,57 +1154,56 @@ namespace BlueSkies
                         if (!valid) continue;
                     }
 
-                    byte u = usetile;
-                    if (u == 6)
+                    if (usetile == 6)
                     {
                         c1 = 0;
                         c2 = 0;
                         c3 = 0;
                         c4 = ALPHALEVEL;
                     }
-                    else if (u == 7)
+                    else if (usetile == 7)
                     {
                         c1 = 0; c2 = 0; c3 = ALPHALEVEL; c4 = ALPHALEVEL;
                     }
-                    else if (u == 8)
+                    else if (usetile == 8)
                     {
                         c1 = 0; c2 = 0; c3 = ALPHALEVEL; c4 = 0;
                     }
-                    else if (u == 18)
+                    else if (usetile == 18)
                     { // deep sea
                         c1 = 0; c2 = ALPHALEVEL; c3 = 0; c4 = ALPHALEVEL;
                     }
-                    else if (u == 20)
+                    else if (usetile == 20)
                     {
                         c1 = ALPHALEVEL; c2 = 0; c3 = ALPHALEVEL; c4 = 0;
                     }
-                    else if (u == 30)
+                    else if (usetile == 30)
                     {
                         c1 = 0; c2 = ALPHALEVEL; c3 = 0; c4 = 0;
                     }
-                    else if (u == 31)
+                    else if (usetile == 31)
                     {
                         c1 = ALPHALEVEL; c2 = ALPHALEVEL; c3 = 0; c4 = 0;
                     }
-                    else if (u == 32)
+                    else if (usetile == 32)
                     {
                         c1 = ALPHALEVEL; c2 = 0; c3 = 0; c4 = 0;
                     }
-                    else if (u == 42)
+                    else if (usetile == 42)
                     { // deep sea
                         c1 = 0; c2 = ALPHALEVEL; c3 = ALPHALEVEL; c4 = ALPHALEVEL;
                     }
-                    else if (u == 43)
+                    else if (usetile == 43)
                     {
                         c1 = ALPHALEVEL; c2 = 0; c3 = ALPHALEVEL; c4 = ALPHALEVEL;
                     }
 
-                    else if (u == 54)
+                    else if (usetile == 54)
                     {
                         c1 = ALPHALEVEL; c2 = ALPHALEVEL; c3 = 0; c4 = ALPHALEVEL;
                     }
 
-                    else if (u == 55)
+                    else if (usetile == 55)
                     {
                         c1 = ALPHALEVEL; c2 = ALPHALEVEL; c3 = ALPHALEVEL; c4 = 0;
                     }
