@@ -1823,7 +1823,7 @@ namespace BlueSkies {
 			_state = kState_MainMenu;
 			
 			// Load title graphics
-			LoadTexture(4,"Images/titleback");
+			LoadTexture((int)TextureNames.kTexture_Title,"Images/titleback");
 			LoadTexture((int)BlueSkiesGame.TextureNames.kTexture_TitleLogo,"Images/titlelogo");
 			
 			// Reset logo choppers
@@ -1862,7 +1862,7 @@ namespace BlueSkies {
 		
 		public static void OnLeaveMainMenu() {
 			Buttons.RemoveAllButtons();
-			DeleteTexture(4);
+			DeleteTexture((int)TextureNames.kTexture_Title);
 			DeleteTexture((int)BlueSkiesGame.TextureNames.kTexture_TitleLogo);
 		}
 		
@@ -1983,7 +1983,7 @@ namespace BlueSkies {
 			PressedMenu = Buttons.SelectedButton;
 			if(PressedMenu != -1) {
 				FadeOut();
-				StartEffect(1);
+				StartEffect((int)SoundNames.kSound_Click);
 			}		
 		}
 		
@@ -2067,7 +2067,7 @@ namespace BlueSkies {
 				}
 			}
 
-			GameTexture combatTexture = Textures[4];
+			GameTexture combatTexture = Textures[(int)TextureNames.kTexture_Title];
 			// Title background
 			combatTexture.drawAtPoint(480.0f,272.0f);
 			
@@ -2158,7 +2158,7 @@ namespace BlueSkies {
 				
 			PressedMenu = Buttons.SelectedButton;
 			if(PressedMenu != -1) {
-				StartEffect(1);
+				StartEffect((int)SoundNames.kSound_Click);
 				FadeOut();
 			}
 		}
@@ -2357,39 +2357,39 @@ namespace BlueSkies {
 		public static void LoadAvatars() {
 			AvatarList[kAvatar_Kyle] = new Avatar("Images/Avatars/Kyle/Kyle");
 			AvatarList[kAvatar_Kyle].Load();
-			AvatarList[kAvatar_Kyle].SpeechSound = 0;
+			AvatarList[kAvatar_Kyle].SpeechSound = (int)AvatarSoundNames.kSound_Male1;
 			
 			AvatarList[kAvatar_Jake] = new Avatar("Images/Avatars/Jake/Jake");
 			AvatarList[kAvatar_Jake].Load();
-			AvatarList[kAvatar_Jake].SpeechSound = 0;
+			AvatarList[kAvatar_Jake].SpeechSound = (int)AvatarSoundNames.kSound_Male1;
 			
 			AvatarList[kAvatar_Wendy] = new Avatar("Images/Avatars/Wendy/Wendy");
 			AvatarList[kAvatar_Wendy].Load();
-			AvatarList[kAvatar_Wendy].SpeechSound = 5;
+			AvatarList[kAvatar_Wendy].SpeechSound = (int)AvatarSoundNames.kSound_Female1;
 			
 			AvatarList[kAvatar_Sarah] = new Avatar("Images/Avatars/Sarah/Sarah");
 			AvatarList[kAvatar_Sarah].Load();
-			AvatarList[kAvatar_Sarah].SpeechSound = 5;
+			AvatarList[kAvatar_Sarah].SpeechSound = (int)AvatarSoundNames.kSound_Female1;
 
 			AvatarList[kAvatar_Harris] = new Avatar("Images/Avatars/Harris/Harris");
 			AvatarList[kAvatar_Harris].LoadHarris();
-			AvatarList[kAvatar_Harris].SpeechSound = 10;
+			AvatarList[kAvatar_Harris].SpeechSound = (int)AvatarSoundNames.kSound_Mike1;
 			
 			AvatarList[kAvatar_Rachel] = new Avatar("Images/Avatars/Rachel/Rachel");
 			AvatarList[kAvatar_Rachel].LoadEvil();
-			AvatarList[kAvatar_Rachel].SpeechSound = 5;
+			AvatarList[kAvatar_Rachel].SpeechSound = (int)AvatarSoundNames.kSound_Female1;
 			
 			AvatarList[kAvatar_Hans] = new Avatar("Images/Avatars/Hans/Hans");
 			AvatarList[kAvatar_Hans].LoadEvil();
-			AvatarList[kAvatar_Hans].SpeechSound = 15;
+			AvatarList[kAvatar_Hans].SpeechSound = (int)AvatarSoundNames.kSound_Bad1;
 
 			AvatarList[kAvatar_Takeshi] = new Avatar("Images/Avatars/Takeshi/Takeshi");
 			AvatarList[kAvatar_Takeshi].LoadEvil();
-			AvatarList[kAvatar_Takeshi].SpeechSound = 15;
+			AvatarList[kAvatar_Takeshi].SpeechSound = (int)AvatarSoundNames.kSound_Bad1;
 
 			AvatarList[kAvatar_Bruno] = new Avatar("Images/Avatars/Bruno/Bruno");
 			AvatarList[kAvatar_Bruno].LoadEvil();
-			AvatarList[kAvatar_Bruno].SpeechSound = 15;
+			AvatarList[kAvatar_Bruno].SpeechSound = (int)AvatarSoundNames.kSound_Bad1;
 
 			PlayerAvatar = -1;
 		}
@@ -3122,7 +3122,7 @@ namespace BlueSkies {
 				position.Y = randNum.Next(Level.MapWidth*Level.TileHeight);
 				height = randNum.Next(2);
 				
-				asset = 115;
+				asset = (int)TextureNames.kTexture_Cloud1;
 				newparticle = Clouds.CreateParticle(asset,position,velocity);
 				newparticle.Life = 1;
 				newparticle.Scale = 1;  
@@ -4226,7 +4226,7 @@ namespace BlueSkies {
 			
 			FontLeftAligned = false;
 			
-			if((PlayerAvatar == 0) || (PlayerAvatar == -1))
+			if((PlayerAvatar == kAvatar_Kyle) || (PlayerAvatar == -1))
 			{
 				lastPos.X = 120.0f;
 				lastPos.Y = 208;
@@ -4235,7 +4235,7 @@ namespace BlueSkies {
 				AvatarList[kAvatar_Kyle].Draw(lastPos);
 			}
 			
-			if((PlayerAvatar == 1) || (PlayerAvatar == -1))
+			if((PlayerAvatar == kAvatar_Jake) || (PlayerAvatar == -1))
 			{
 				lastPos.X = 360.0f;
 				lastPos.Y = 208;
@@ -4244,7 +4244,7 @@ namespace BlueSkies {
 				AvatarList[kAvatar_Jake].Draw(lastPos);
 			}
 			
-			if((PlayerAvatar == 2) || (PlayerAvatar == -1))
+			if((PlayerAvatar == kAvatar_Wendy) || (PlayerAvatar == -1))
 			{
 				lastPos.X = 600.0f;
 				lastPos.Y = 208;
@@ -4253,7 +4253,7 @@ namespace BlueSkies {
 				AvatarList[kAvatar_Wendy].Draw(lastPos);
 			}
 			
-			if((PlayerAvatar == 3) || (PlayerAvatar == -1))
+			if((PlayerAvatar == kAvatar_Sarah) || (PlayerAvatar == -1))
 			{
 				lastPos.X = 840.0f;
 				lastPos.Y = 208;
@@ -4279,28 +4279,28 @@ namespace BlueSkies {
 			{
 				if(positionx > 0 && positionx <= Yspacing)
 				{
-					PlayerAvatar = 0;
+					PlayerAvatar = kAvatar_Kyle;
 					AvatarList[kAvatar_Kyle].SetFace(kFace_Smile);
 					AvatarList[kAvatar_Kyle].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 				if(positionx > Yspacing && positionx <= 480)
 				{
-					PlayerAvatar = 1;
+					PlayerAvatar = kAvatar_Jake;
 					AvatarList[kAvatar_Jake].SetFace(kFace_Smile);
 					AvatarList[kAvatar_Jake].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 				if(positionx > 480 && positionx <= 720)
 				{
-					PlayerAvatar = 2;
+					PlayerAvatar = kAvatar_Wendy;
 					AvatarList[kAvatar_Wendy].SetFace(kFace_Smile);
 					AvatarList[kAvatar_Wendy].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
 				}
 				if(positionx > 720 && positionx <= 960)
 				{
-					PlayerAvatar = 3;
+					PlayerAvatar = kAvatar_Sarah;
 					AvatarList[kAvatar_Sarah].SetFace(kFace_Smile);
 					AvatarList[kAvatar_Sarah].SetState(kAvatarState_Holding);
 					PickedTime = 2.0f;
@@ -5733,7 +5733,7 @@ namespace BlueSkies {
 			_state = kState_SplashMenu;
 			
 			// Load splash graphic
-			LoadTexture(4,"Images/titlesplash");
+			LoadTexture((int)TextureNames.kTexture_Title,"Images/titlesplash");
 			counter = 0;
 			
 			filenum = 0;
@@ -5742,11 +5742,11 @@ namespace BlueSkies {
 		}
 		
 		public static void OnLeaveSplashMenu() {
-			DeleteTexture(4);
+			DeleteTexture((int)TextureNames.kTexture_Title);
 		}
 		
 		public static void RenderSplashMenu() {
-			GameTexture combatTexture = Textures[4];
+			GameTexture combatTexture = Textures[(int)TextureNames.kTexture_Title];
 			combatTexture.drawAtPoint(480.0f,272.0f);
 	
 			SampleDraw.SetFont(SampleDraw.smallFont);

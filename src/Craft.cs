@@ -92,7 +92,7 @@ namespace BlueSkies
 		public void SetThrust(float thrust)
 		{
 			ThrustSpeed = thrust;
-			BlueSkiesGame.soundPlayer[5].PlaybackRate = 1.25f + Math.Abs(thrust) * 0.35f;
+			BlueSkiesGame.soundPlayer[(int)BlueSkiesGame.SoundNames.kSound_ChopperLoop].PlaybackRate = 1.25f + Math.Abs(thrust) * 0.35f;
 		}
 		
 		const int MinPos = 560;
@@ -189,7 +189,7 @@ namespace BlueSkies
 					Vector2 v;
 					v.X = 0;
 					v.Y = 0;
-					Particle p = BlueSkiesGame.Particles.CreateParticle(78, Position, v);
+					Particle p = BlueSkiesGame.Particles.CreateParticle((int)BlueSkiesGame.TextureNames.kTexture_Explosion, Position, v);
 					p.Life = 1;
 					p.Scale = 0.5f;
 					p.AnimationSpeed = 20;
@@ -249,7 +249,7 @@ namespace BlueSkies
 			
 			// Get bullet type, decrement count of bullet
 			
-			if (bullettype < 5)
+			if (bullettype < BlueSkiesGame.kBulletBomb1)
 			{
 				if (Missiles[CurrentMissile] == 0)
 					return;
@@ -282,7 +282,7 @@ namespace BlueSkies
 			Bullet b = BlueSkiesGame.Bullets.CreateBullet(texture, object_position, velocity);
 			b.Life = BlueSkiesGame.BulletLife[bullettype];
 			b.Power = BlueSkiesGame.BulletPower[bullettype];
-			b.Owner = 1;
+			b.Owner = BlueSkiesGame.BULLET_YOURS;
 			b.Rotation = bulletangle-90;
 			b.BulletType = bullettype;
 			
@@ -326,7 +326,7 @@ namespace BlueSkies
 				position.X = position.X + -1*offset;
 				position.Y = position.Y - -1*offset;
 				
-				Particle particle = BlueSkiesGame.Particles.CreateParticle(78, position, velocity);
+				Particle particle = BlueSkiesGame.Particles.CreateParticle((int)BlueSkiesGame.TextureNames.kTexture_Explosion, position, velocity);
 				particle.Life = 100;
 				particle.Scale = 0.5f+(BlueSkiesGame.randNum.Next(100)/200f);
 				particle.AnimationSpeed = 20+(BlueSkiesGame.randNum.Next(10));
@@ -334,7 +334,7 @@ namespace BlueSkies
 				
 			}
 			
-			BlueSkiesGame.StartEffect(7);
+			BlueSkiesGame.StartEffect((int)BlueSkiesGame.SoundNames.kSound_ExplosionEnormous);
 		
 		}
 		

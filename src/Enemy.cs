@@ -44,9 +44,9 @@ namespace BlueSkies
 			
 			switch (AIType)
 			{
-				case 2:
-				case 3:
-				case 4:
+				case BlueSkiesGame.kAI_Heli1:
+				case BlueSkiesGame.kAI_Heli2:
+				case BlueSkiesGame.kAI_Heli3:
 					if (Life < 10)
 					{
 						Rotation += ticks*180;
@@ -55,7 +55,7 @@ namespace BlueSkies
 						{
 							Life = -1;
 						}
-						p = BlueSkiesGame.Particles.CreateParticle(78, Position, new Vector2(0,0));
+						p = BlueSkiesGame.Particles.CreateParticle((int)BlueSkiesGame.TextureNames.kTexture_Explosion, Position, new Vector2(0,0));
 						p.Life = 1;
 						p.Scale = 0.5f;
 						p.AnimationSpeed = 20;
@@ -63,12 +63,12 @@ namespace BlueSkies
 					}
 					else
 					{
-						if (AIType == 2)
-							FireAtYou(x,y,ticks,39);
-						else if (AIType == 3)
-							FireAtYou(x,y,ticks,39);
-						else if (AIType == 4)
-							FireAtYou(x,y,ticks,39);
+						if (AIType == BlueSkiesGame.kAI_Heli1)
+							FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile1);
+						else if (AIType == BlueSkiesGame.kAI_Heli2)
+							FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile1);
+						else if (AIType == BlueSkiesGame.kAI_Heli3)
+							FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile1);
 						
 						if (Math.Abs(x) < 300 && Math.Abs(y) < 300 && BlueSkiesGame.MyShip.Landing == false)
 						{
@@ -98,7 +98,7 @@ namespace BlueSkies
 						Velocity.Y = stickdir.Y * 70;							
 					}
 					break;
-				case 1:
+				case BlueSkiesGame.kAI_Tank:
 					if (Math.Abs(x) < 300 && Math.Abs(y) < 300)
 					{
 						angle = (float)Math.Atan2(y,x);
@@ -118,14 +118,14 @@ namespace BlueSkies
 
 						if (FireDelay <= 0)
 						{
-							Fire(90.0f,BlueSkiesGame.BulletSpeed[10],49,10);
+							Fire(90.0f,BlueSkiesGame.BulletSpeed[BlueSkiesGame.kBulletCannon],(int)BlueSkiesGame.TextureNames.kTexture_Cannon,BlueSkiesGame.kBulletCannon);
 							FireDelay = 2 * BlueSkiesGame.DifficultyMultiplier;
 						}
 						else
 							FireDelay -= ticks;
 			        }
 					break;
-				case 12:
+				case BlueSkiesGame.kAI_TankTarget:
 					if (Math.Abs(x) < 300 && Math.Abs(y) < 300)
 					{
 						angle = (float)Math.Atan2(y,x);
@@ -144,7 +144,7 @@ namespace BlueSkies
 							Rotation += 25*ticks;
 					}
 					break;
-				case 0:
+				case BlueSkiesGame.kAI_Blimp:
 					Rotation += ticks*1;
 					
 					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
@@ -153,7 +153,7 @@ namespace BlueSkies
 					Velocity.X = stickdir.X * 20;
 					Velocity.Y = stickdir.Y * 20;	
 					break;
-				case 6:
+				case BlueSkiesGame.kAI_Plane1:
 				
 					Rotation += ticks*3;
 					
@@ -162,9 +162,9 @@ namespace BlueSkies
 						
 					Velocity.X = stickdir.X * 70;
 					Velocity.Y = stickdir.Y * 70;	
-					FireAtYou(x,y,ticks,39);
+					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile1);
 					break;
-				case 7:
+				case BlueSkiesGame.kAI_Plane2:
 					Rotation += ticks*4;
 					
 					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
@@ -172,9 +172,9 @@ namespace BlueSkies
 						
 					Velocity.X = stickdir.X * 80;
 					Velocity.Y = stickdir.Y * 80;	
-					FireAtYou(x,y,ticks,40);
+					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile2);
 					break;
-				case 8:
+				case BlueSkiesGame.kAI_Plane3:
 					Rotation += ticks*5;
 					
 					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
@@ -182,9 +182,9 @@ namespace BlueSkies
 						
 					Velocity.X = stickdir.X * 90;
 					Velocity.Y = stickdir.Y * 90;	
-					FireAtYou(x,y,ticks,41);
+					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile3);
 					break;
-				case 9:
+				case BlueSkiesGame.kAI_Plane4:
 					Rotation += ticks*6;
 					
 					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
@@ -192,9 +192,9 @@ namespace BlueSkies
 						
 					Velocity.X = stickdir.X * 100;
 					Velocity.Y = stickdir.Y * 100;	
-					FireAtYou(x,y,ticks,42);
+					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile4);
 					break;	
-				case 10:
+				case BlueSkiesGame.kAI_Plane5:
 					Rotation += ticks*7;
 					
 					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
@@ -202,9 +202,9 @@ namespace BlueSkies
 						
 					Velocity.X = stickdir.X * 110;
 					Velocity.Y = stickdir.Y * 110;	
-					FireAtYou(x,y,ticks,42);
+					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile4);
 					break;	
-				case 11:
+				case BlueSkiesGame.kAI_Plane6:
 					Rotation += ticks*8;
 					
 					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
@@ -212,9 +212,9 @@ namespace BlueSkies
 						
 					Velocity.X = stickdir.X * 120;
 					Velocity.Y = stickdir.Y * 120;	
-					FireAtYou(x,y,ticks,43);
+					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile5);
 					break;	
-				case 5:
+				case BlueSkiesGame.kAI_Mine:
 					Rotation += ticks*40;
 					break;	
 			}
@@ -248,11 +248,11 @@ namespace BlueSkies
 			}
 			
 			
-			if (Altitude > 20 || AIType == 5)	// if he's not flying that high, forget it!
+			if (Altitude > 20 || AIType == BlueSkiesGame.kAI_Mine)	// if he's not flying that high, forget it!
 			{
 				if (IntersectsWithCraft(ref BlueSkiesGame.MyShip))
 				{
-					if (AIType == 5)
+					if (AIType == BlueSkiesGame.kAI_Mine)
 						BlueSkiesGame.MyShip.Health -= 20;
 					
 					BlueSkiesGame.MyShip.Health -= 10;
@@ -268,11 +268,11 @@ namespace BlueSkies
 		
 			BlueSkiesGame.MyShip.Stat_TotalKilled++;
 			
-			if (AIType == 1)
+			if (AIType == BlueSkiesGame.kAI_Tank)
 				BlueSkiesGame.MyShip.Stat_TanksKilled++;
-			else if (AIType >= 2 && AIType <= 4)
+			else if (AIType >= BlueSkiesGame.kAI_Heli1 && AIType <= BlueSkiesGame.kAI_Heli3)
 				BlueSkiesGame.MyShip.Stat_HelisKilled++;
-			else if (AIType >= 6 && AIType <= 11)
+			else if (AIType >= BlueSkiesGame.kAI_Plane1 && AIType <= BlueSkiesGame.kAI_Plane6)
 				BlueSkiesGame.MyShip.Stat_PlanesKilled++;
 			
 			for (int i = 0; i < 20; i++)
@@ -280,7 +280,7 @@ namespace BlueSkies
 				rotationparticle.X = BlueSkiesGame.randNum.Next(150) - 75;
 				rotationparticle.Y = BlueSkiesGame.randNum.Next(150) - 75;
 			
-				p = BlueSkiesGame.Particles.CreateParticle(78, Position, rotationparticle);
+				p = BlueSkiesGame.Particles.CreateParticle((int)BlueSkiesGame.TextureNames.kTexture_Explosion, Position, rotationparticle);
 				
 				p.Life = 100;
 				p.Scale = 0.5f + (BlueSkiesGame.randNum.Next(100)/200.0f);
@@ -289,11 +289,11 @@ namespace BlueSkies
 			}
 			if (Altitude < 20)
 			{
-				BlueSkiesGame.StartEffect(7);
+				BlueSkiesGame.StartEffect((int)BlueSkiesGame.SoundNames.kSound_ExplosionEnormous);
 			}
 			else
 			{
-				BlueSkiesGame.StartEffect(6);
+				BlueSkiesGame.StartEffect((int)BlueSkiesGame.SoundNames.kSound_ExplosionLarge);
 			}
 		
 			if (CreatePickup)
@@ -305,15 +305,15 @@ namespace BlueSkies
 				switch (rnd)
 				{
 					case 0:
-						pickup = BlueSkiesGame.Pickups.CreatePickup(75, Position);
+						pickup = BlueSkiesGame.Pickups.CreatePickup((int)BlueSkiesGame.TextureNames.kTexture_Cash, Position);
 						
 						break;
 					case 1:
-						pickup = BlueSkiesGame.Pickups.CreatePickup(76, Position);
+						pickup = BlueSkiesGame.Pickups.CreatePickup((int)BlueSkiesGame.TextureNames.kTexture_Health, Position);
 						
 						break;
 					case 2:
-						pickup = BlueSkiesGame.Pickups.CreatePickup(77, Position);
+						pickup = BlueSkiesGame.Pickups.CreatePickup((int)BlueSkiesGame.TextureNames.kTexture_GasCan, Position);
 						
 						break;
 				}	
@@ -367,17 +367,17 @@ namespace BlueSkies
 		velocity.X = this.Velocity.X + (stickdir.X * speed);
 		velocity.Y = this.Velocity.Y + (stickdir.Y * speed);
 		
-		if (AIType == 1)
+		if (AIType == BlueSkiesGame.kAI_Tank)
 		{
 			position.X += stickdir.X * 16;
 			position.Y += stickdir.Y * 16;
 		}
 		Bullet b = BlueSkiesGame.Bullets.CreateBullet(texture, position, velocity);
-		b.Owner = 0;
+		b.Owner = BlueSkiesGame.BULLET_ENEMY;
 		
 		b.Life = BlueSkiesGame.BulletLife[0]*2;
 		
-		if (bullettype == 10)
+		if (bullettype == BlueSkiesGame.kBulletCannon)
 			b.Power = 2;
 		else
 			b.Power = 1;

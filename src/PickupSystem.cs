@@ -83,20 +83,20 @@ namespace BlueSkies
 					{
 						case 0:
 							BlueSkiesGame.MyShip.Cash += p.Value;
-							BlueSkiesGame.StartEffect(2);
+							BlueSkiesGame.StartEffect((int)BlueSkiesGame.SoundNames.kSound_CashPickup);
 							BlueSkiesGame.MyShip.Stat_CashEarned += p.Value;
 							break;
 						case 1:
 							BlueSkiesGame.MyShip.Health += 25;
 							if (BlueSkiesGame.MyShip.Health > 100)
 								BlueSkiesGame.MyShip.Health = 100;
-							BlueSkiesGame.StartEffect(11);
+							BlueSkiesGame.StartEffect((int)BlueSkiesGame.SoundNames.kSound_HealthPickup);
 							break;
 						case 2:
 							BlueSkiesGame.MyShip.Fuel += 25;
 							if (BlueSkiesGame.MyShip.Fuel > 400)
 								BlueSkiesGame.MyShip.Fuel = 400;
-							BlueSkiesGame.StartEffect(10);
+							BlueSkiesGame.StartEffect((int)BlueSkiesGame.SoundNames.kSound_GasPickup);
 							break;
 					}
 				}
