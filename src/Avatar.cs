@@ -41,7 +41,7 @@
 			string blinkname = String.Format("/Application/content/{0:s}_Blink.png", PrefixName);
 			string speakname = String.Format("/Application/content/{0:s}_Speak.png", PrefixName);
 			string gaspname = String.Format("/Application/content/{0:s}_Gasp.png", PrefixName);
-			string frustatedname = String.Format("/Application/content/{0:s}_Frustrated.png", PrefixName);
+			string frustratedname = String.Format("/Application/content/{0:s}_Frustrated.png", PrefixName);
 			string smilename = String.Format("/Application/content/{0:s}_Smile.png", PrefixName);
 			
 			Faces[kFace_Normal] = new GameTexture();
@@ -65,7 +65,7 @@
 			Faces[kFace_Gasp].Init();
 			
 			Faces[kFace_Frustrated] = new GameTexture();
-			Faces[kFace_Frustrated].Texture = new Texture2D(frustatedname, false);
+			Faces[kFace_Frustrated].Texture = new Texture2D(frustratedname, false);
 			Faces[kFace_Frustrated].Texture.SetWrap(TextureWrapMode.ClampToEdge);
 			Faces[kFace_Frustrated].Init();
 			

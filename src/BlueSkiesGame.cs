@@ -1828,7 +1828,7 @@ namespace BlueSkies {
 			
 			// Reset logo choppers
 			HasSaveGame = SaveExist();		
-			MakePage1();
+			MakeMainMenuButtons();
 					
 			LogoChoppers = new LogoEnemy[50];
 			
@@ -1885,7 +1885,7 @@ namespace BlueSkies {
 		}
 		
 		
-		public static void MakePage1() {
+		public static void MakeMainMenuButtons() {
 			Buttons.RemoveAllButtons();
 			
 			Vector2 start = new Vector2(360,472);
@@ -1908,7 +1908,7 @@ namespace BlueSkies {
 			Buttons.CurrentButton = 0;
 		}
 		
-		public static void MakePage2() {
+		public static void MakeNewStoryButtons() {
 		
 			Vector2 start = new Vector2(0,0);
 			
@@ -1931,11 +1931,11 @@ namespace BlueSkies {
 				Buttons.CurrentPage = 1;
 				Buttons.CurrentButton = 0;
 			} else {
-				MakePage4();
+				MakeStoryDifficultyButtons();
 			}
 		}
 		
-		public static void MakePage3() {
+		public static void MakeArcadeDifficultyButtons() {
 		
 			Vector2 start = new Vector2(0,0);
 
@@ -1957,7 +1957,7 @@ namespace BlueSkies {
 			Buttons.CurrentButton = 0;
 		}
 		
-		public static void MakePage4() {
+		public static void MakeStoryDifficultyButtons() {
 		
 			Vector2 start = new Vector2(0,0);
 
@@ -1998,11 +1998,11 @@ namespace BlueSkies {
 					return;
 					
 					case 1: PressedMenu = -1;
-						MakePage2();
+						MakeNewStoryButtons();
 					return;
 					
 					case 2: PressedMenu = -1;
-						MakePage3();
+						MakeArcadeDifficultyButtons();
 					return;
 				
 					
@@ -2057,19 +2057,19 @@ namespace BlueSkies {
 					return;
 
 					case 11: PressedMenu = -1;
-						MakePage4();
+						MakeStoryDifficultyButtons();
 					return;
 					
 					case 12:
-						MakePage1();
+						MakeMainMenuButtons();
 						PressedMenu = -1;
 					return;
 				}
 			}
 
-			GameTexture combatTexture = Textures[(int)TextureNames.kTexture_Title];
+			GameTexture backgroundTexture = Textures[(int)TextureNames.kTexture_Title];
 			// Title background
-			combatTexture.drawAtPoint(480.0f,272.0f);
+			backgroundTexture.drawAtPoint(480.0f,272.0f);
 			
 			// Logo choppers
 			for(int i = 0; i<50; i++) {
@@ -4324,14 +4324,14 @@ namespace BlueSkies {
 			CutSceneLetterTime = LETTERTIME;
 			
 			CutScenePage tempPage = CurrentCutScene.PageList[CurrentPage];
-			int temp = tempPage.AvatarNum;
+			int avatar = tempPage.AvatarNum;
 			
-			if((temp >= 0) && (temp < kAvatar_Harris))
-				temp = PlayerAvatar;
+			if((avatar >= 0) && (avatar < kAvatar_Harris))
+				avatar = PlayerAvatar;
 				
-			if(temp >= 0) {
-				AvatarList[temp].SetState(kAvatarState_Idle);
-				AvatarList[temp].SetFace(kFace_Normal);
+			if(avatar >= 0) {
+				AvatarList[avatar].SetState(kAvatarState_Idle);
+				AvatarList[avatar].SetFace(kFace_Normal);
 			}
 		}
 		
@@ -4374,10 +4374,10 @@ namespace BlueSkies {
 			
 			SampleDraw.SetFont(SampleDraw.mediumFont);
 			
-			int temp = tempPage.AvatarNum;
+			int avatar = tempPage.AvatarNum;
 			
-			if((temp >= 0) && (temp < kAvatar_Harris))
-				temp = PlayerAvatar;
+			if((avatar >= 0) && (avatar < kAvatar_Harris))
+				avatar = PlayerAvatar;
 			
 			// Draw background
 			cutbackTexture.drawAtPoint(480.0f,272.0f);
@@ -4411,13 +4411,13 @@ namespace BlueSkies {
 					CutSceneLineCounter[CurrentCutSceneLine]++;
 					SpeakToggle = !SpeakToggle;
 					
-					if((temp >= 0) && !CutSceneFinished && (temp < 5))
+					if((avatar >= 0) && !CutSceneFinished && (avatar < 5))
 					{
-						AvatarList[temp].SetState(kAvatarState_Holding);
+						AvatarList[avatar].SetState(kAvatarState_Holding);
 						if(SpeakToggle == true)
-							AvatarList[temp].SetFace(kFace_Speak);
+							AvatarList[avatar].SetFace(kFace_Speak);
 						else
-							AvatarList[temp].SetFace(kFace_Normal);
+							AvatarList[avatar].SetFace(kFace_Normal);
 					}
 				
 					if(CutSceneLineCounter[CurrentCutSceneLine] == templine.Text.Length)
@@ -4426,9 +4426,9 @@ namespace BlueSkies {
 						if(CurrentCutSceneLine < tempPage.NumLines - 1)
 							CurrentCutSceneLine++;
 						else {
-							if(temp >= 0) {
-								AvatarList[temp].SetState(kAvatarState_Idle);
-								AvatarList[temp].SetFace(kFace_Normal);
+							if(avatar >= 0) {
+								AvatarList[avatar].SetState(kAvatarState_Idle);
+								AvatarList[avatar].SetFace(kFace_Normal);
 							}
 							CutSceneFinished = true;
 						}
@@ -4472,8 +4472,8 @@ namespace BlueSkies {
 
 			SampleDraw.DrawTextAndRemove("Skip", 0xFFFFFFFF, 880,55);
 	
-			if(temp >= 0) {
-				AvatarList[temp].Update(dTime);			
+			if(avatar >= 0) {
+				AvatarList[avatar].Update(dTime);			
 				float xpos;
 				float ypos;
 			
@@ -4486,7 +4486,7 @@ namespace BlueSkies {
 				}
 			
 				Vector2 avatarxy = new Vector2(xpos,ypos);
-				AvatarList[temp].Draw(avatarxy);	
+				AvatarList[avatar].Draw(avatarxy);	
 			}
 			
 			UpdateFade(dTime);
@@ -5516,8 +5516,8 @@ namespace BlueSkies {
 		}
 		
 		public static void RenderStoreMenu() {
-			GameTexture combatTexture = Textures[(int)TextureNames.kTexture_Store];
-			combatTexture.drawAtPoint(480.0f,272.0f);
+			GameTexture storeTexture = Textures[(int)TextureNames.kTexture_Store];
+			storeTexture.drawAtPoint(480.0f,272.0f);
 
 			Buttons.Draw();
 
@@ -5538,8 +5538,8 @@ namespace BlueSkies {
 					Textures[(int)TextureNames.kTexture_Purchased].drawAtPoint(660.0f, 515.0f);
 			} 
 
-			string temp = string.Format("${0:d}",MyShip.Cash);
-			SampleDraw.DrawText(temp,0xFFFFFFFF,154,525);
+			string cashText = string.Format("${0:d}",MyShip.Cash);
+			SampleDraw.DrawText(cashText,0xFFFFFFFF,154,525);
 		
 			if(MyShip.Health < 100.0f) {
 				MyShip.Health += dTime * 70.0f;
@@ -5746,8 +5746,8 @@ namespace BlueSkies {
 		}
 		
 		public static void RenderSplashMenu() {
-			GameTexture combatTexture = Textures[(int)TextureNames.kTexture_Title];
-			combatTexture.drawAtPoint(480.0f,272.0f);
+			GameTexture splashTexture = Textures[(int)TextureNames.kTexture_Title];
+			splashTexture.drawAtPoint(480.0f,272.0f);
 	
 			SampleDraw.SetFont(SampleDraw.smallFont);
 			
@@ -5755,9 +5755,9 @@ namespace BlueSkies {
 			
 			if(completion > 100) completion = 100;
 				
-			string temp = string.Format("{0:d}%",completion);
+			string progressText = string.Format("{0:d}%",completion);
 		
-			SampleDraw.DrawText(temp,0xFFFFFFFF,480,472);
+			SampleDraw.DrawText(progressText,0xFFFFFFFF,480,472);
 			
 			counter ++;
 			
@@ -5884,18 +5884,18 @@ namespace BlueSkies {
 				
 			}
 			
-			string temp;
+			string accelText;
 			
 			// Calibrate Menu
-			GameTexture calaTexture = Textures[(int)TextureNames.kTexture_CalibrateBack];
-			calaTexture.drawAtPoint(480.0f,272.0f);
+			GameTexture calibrateTexture = Textures[(int)TextureNames.kTexture_CalibrateBack];
+			calibrateTexture.drawAtPoint(480.0f,272.0f);
 			
 			Buttons.Update(dTime);
 			Buttons.Draw();
 						
 			SampleDraw.SetFont(SampleDraw.mediumFont);
-			temp = string.Format("X:{0:0.00} Y:{1:0.00} Z:{2:0.00}",_accelerometer[0],_accelerometer[1],_accelerometer[2]);
-			SampleDraw.DrawText(temp,0xFFFFFFFF,480,314);
+			accelText = string.Format("X:{0:0.00} Y:{1:0.00} Z:{2:0.00}",_accelerometer[0],_accelerometer[1],_accelerometer[2]);
+			SampleDraw.DrawText(accelText,0xFFFFFFFF,480,314);
 			
 			
 			UpdateFade(dTime);

@@ -26,7 +26,7 @@ namespace BlueSkies
 			float angleto;
 			
 			
-			Vector2 stickdir = new Vector2(0,0);
+			Vector2 heading = new Vector2(0,0);
 		
 			
 			if (BladeTexture != 0)
@@ -91,11 +91,11 @@ namespace BlueSkies
 							Rotation += ticks*3;
 					
 							
-						stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-						stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+						heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+						heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-						Velocity.X = stickdir.X * 70;
-						Velocity.Y = stickdir.Y * 70;							
+						Velocity.X = heading.X * 70;
+						Velocity.Y = heading.Y * 70;							
 					}
 					break;
 				case BlueSkiesGame.kAI_Tank:
@@ -147,71 +147,71 @@ namespace BlueSkies
 				case BlueSkiesGame.kAI_Blimp:
 					Rotation += ticks*1;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 20;
-					Velocity.Y = stickdir.Y * 20;	
+					Velocity.X = heading.X * 20;
+					Velocity.Y = heading.Y * 20;	
 					break;
 				case BlueSkiesGame.kAI_Plane1:
 				
 					Rotation += ticks*3;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 70;
-					Velocity.Y = stickdir.Y * 70;	
+					Velocity.X = heading.X * 70;
+					Velocity.Y = heading.Y * 70;	
 					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile1);
 					break;
 				case BlueSkiesGame.kAI_Plane2:
 					Rotation += ticks*4;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 80;
-					Velocity.Y = stickdir.Y * 80;	
+					Velocity.X = heading.X * 80;
+					Velocity.Y = heading.Y * 80;	
 					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile2);
 					break;
 				case BlueSkiesGame.kAI_Plane3:
 					Rotation += ticks*5;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 90;
-					Velocity.Y = stickdir.Y * 90;	
+					Velocity.X = heading.X * 90;
+					Velocity.Y = heading.Y * 90;	
 					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile3);
 					break;
 				case BlueSkiesGame.kAI_Plane4:
 					Rotation += ticks*6;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 100;
-					Velocity.Y = stickdir.Y * 100;	
+					Velocity.X = heading.X * 100;
+					Velocity.Y = heading.Y * 100;	
 					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile4);
 					break;	
 				case BlueSkiesGame.kAI_Plane5:
 					Rotation += ticks*7;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 110;
-					Velocity.Y = stickdir.Y * 110;	
+					Velocity.X = heading.X * 110;
+					Velocity.Y = heading.Y * 110;	
 					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile4);
 					break;	
 				case BlueSkiesGame.kAI_Plane6:
 					Rotation += ticks*8;
 					
-					stickdir.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
-					stickdir.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.Y = (float)Math.Sin(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
+					heading.X = (float)Math.Cos(BlueSkiesGame.DegreeToRadian(this.Rotation + 90.0f));
 						
-					Velocity.X = stickdir.X * 120;
-					Velocity.Y = stickdir.Y * 120;	
+					Velocity.X = heading.X * 120;
+					Velocity.Y = heading.Y * 120;	
 					FireAtYou(x,y,ticks,(int)BlueSkiesGame.TextureNames.kTexture_Missile5);
 					break;	
 				case BlueSkiesGame.kAI_Mine:
@@ -352,7 +352,7 @@ namespace BlueSkies
 	public void Fire(float rotation, float speed, int texture, int bullettype)
 	{
 		Vector2 velocity = new Vector2(0,0);
-		Vector2 stickdir;
+		Vector2 heading;
 		
 		Vector2 position = new Vector2(0,0);
 		
@@ -361,16 +361,16 @@ namespace BlueSkies
 			
 		float rot = this.Rotation + rotation;
 		float radiansrot = BlueSkiesGame.DegreeToRadian(rot);
-		stickdir.Y = (float)Math.Sin(radiansrot);
-		stickdir.X = (float)Math.Cos(radiansrot);
+		heading.Y = (float)Math.Sin(radiansrot);
+		heading.X = (float)Math.Cos(radiansrot);
 			
-		velocity.X = this.Velocity.X + (stickdir.X * speed);
-		velocity.Y = this.Velocity.Y + (stickdir.Y * speed);
+		velocity.X = this.Velocity.X + (heading.X * speed);
+		velocity.Y = this.Velocity.Y + (heading.Y * speed);
 		
 		if (AIType == BlueSkiesGame.kAI_Tank)
 		{
-			position.X += stickdir.X * 16;
-			position.Y += stickdir.Y * 16;
+			position.X += heading.X * 16;
+			position.Y += heading.Y * 16;
 		}
 		Bullet b = BlueSkiesGame.Bullets.CreateBullet(texture, position, velocity);
 		b.Owner = BlueSkiesGame.BULLET_ENEMY;

@@ -453,7 +453,7 @@ namespace BlueSkies
         {
             int val;
 
-            int[] randoms1 = {
+            int[] beachStuff = {
                 119,     // rock in sand                    
                 120,     // bush in sand                    
                 121,     // shell offset                      
@@ -463,7 +463,7 @@ namespace BlueSkies
                 125,     // pebbles2
             };
 
-            int[] randoms2 = {
+            int[] grassStuff = {
                 69,     // herb     output value 1  left
                 70,     // plant2   output value 2  right
                 71,     // plant3   output value 3    
@@ -476,13 +476,13 @@ namespace BlueSkies
                 50,     // nothing  output value 13 
             };
 
-            int[] randoms3 = {
+            int[] forestStuff = {
                 41,     // rock in forest            
                 53,     // mushroom1   
                 56,     // mushroom2      
             };
 
-            int[] randoms4 = {
+            int[] mountainStuff = {
                 47,     // rock in mountains            
                 59,     // mushroom3            
                 98,     // tall plants            
@@ -498,35 +498,35 @@ namespace BlueSkies
             if (t == LEVEL3)
             {
                 val = BlueSkiesGame.randNum.Next(0, 20);
-                if (val < 7) SetSmoothTile(x, y, (byte)randoms1[val]);
+                if (val < 7) SetSmoothTile(x, y, (byte)beachStuff[val]);
             }
 
             // forest
             if (t == LEVEL4)
             {
                 val = BlueSkiesGame.randNum.Next(0, 20);
-                if (val < 3) SetSmoothTile(x, y, (byte)randoms3[val]);
+                if (val < 3) SetSmoothTile(x, y, (byte)forestStuff[val]);
             }
 
             // grass huts
             if (t == LEVEL5)
             {
                 val = BlueSkiesGame.randNum.Next(0, 20);
-                if (val < 10) SetSmoothTile(x, y, (byte)randoms2[val]);
+                if (val < 10) SetSmoothTile(x, y, (byte)grassStuff[val]);
             }
 
             // grass
             if (t == LEVEL6)
             {
                 val = BlueSkiesGame.randNum.Next(0, 20);
-                if (val < 10) SetSmoothTile(x, y, (byte)randoms2[val]);
+                if (val < 10) SetSmoothTile(x, y, (byte)grassStuff[val]);
             }
 
             // volcano
             if (t == LEVEL7)
             {
                 val = BlueSkiesGame.randNum.Next(0, 20);
-                if (val < 7) SetSmoothTile(x, y, (byte)randoms4[val]);
+                if (val < 7) SetSmoothTile(x, y, (byte)mountainStuff[val]);
             }
 
         }
