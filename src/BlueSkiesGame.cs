@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Diagnostics;
 
 using Sce.PlayStation.Core;
@@ -8,8 +7,6 @@ using Sce.PlayStation.Core.Environment;
 using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.Core.Audio;
-
-using BlueSkies;
 
 namespace BlueSkies {
 	public class BlueSkiesGame {
@@ -2732,8 +2729,6 @@ namespace BlueSkies {
 			float delta;
 			
 			int count = 0;
-			int tickacc = 0;
-			int acctick = 0;
 			int ticker = 0;
 			
 			Init();
@@ -2757,12 +2752,12 @@ namespace BlueSkies {
 
                 ticker += ((int)stopwatch.ElapsedTicks - currentTicks);
 				if(count++ % 100 == 0)
-				{ if(count==1){tickacc*=100;acctick*=100;ticker*=100;}
+				{ if(count==1){ticker*=100;}
 					float freq = Stopwatch.Frequency;
 
 					fps = (freq*100.0f)/ticker;
 
-					ticker = acctick = tickacc = 0;
+					ticker = 0;
 				}
 			}
 			
@@ -5323,9 +5318,7 @@ namespace BlueSkies {
 		}
 		
 		public static void DrawItemTexture(int texnum) {
-			GameTexture tempTexture = Textures[texnum];
-				
-			tempTexture.drawAtPointScale(650,265.0f,1.75f,0.0f);
+			Textures[texnum].drawAtPointScale(650,265.0f,1.75f,0.0f);
 		}
 		
 		

@@ -60,8 +60,6 @@ namespace BlueSkies
 		
 		public void drawAtPointClip2(float posx, float posy, int y)
 		{
-			float hy = (480-y)/480f;
-			
 			posy = 480-posy;
 		}
 		
@@ -105,8 +103,6 @@ namespace BlueSkies
 		
 		public void drawCausticTile(float x, float y, float a1, float a2, float a3, float a4, float waveoffset)
 		{
-	        float ua = waveoffset;
-	        float uc = 1 + waveoffset;
 		}
 		
 		public void drawInRectAlphaWater(float y, float a)

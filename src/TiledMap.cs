@@ -1,9 +1,7 @@
 using System;
-using System.Linq;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Environment;
 using Sce.PlayStation.Core.Graphics;
-using BlueSkies;
 
 namespace BlueSkies
 {
