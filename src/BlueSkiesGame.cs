@@ -5736,6 +5736,7 @@ namespace BlueSkies {
 		
 		public static void OnLeaveSplashMenu() {
 			DeleteTexture((int)TextureNames.kTexture_Title);
+			DeleteTexture((int)TextureNames.kTexture_TitleLogo);
 		}
 		
 		public static void RenderSplashMenu() {
@@ -5758,6 +5759,7 @@ namespace BlueSkies {
 				LoadData();
 				
 				if(filenum > 25) {
+					OnLeaveSplashMenu();
 					OnEnterMainMenu();	// When everything done...
 				}
 			}

@@ -87,7 +87,8 @@ namespace BlueSkies
 				center.X = gb.Position.X + gt.Texture.Width/4;
 				center.Y = gb.Position.Y + gt.Texture.Height/4;
 
-				gt.drawAtPointScale(center.X, center.Y, gb.Scale, 0);
+				if (gb.Visible)
+					gt.drawAtPointScale(center.X, center.Y, gb.Scale, 0);
 				
 	        	current = current.Next;
 	        }

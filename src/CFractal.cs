@@ -69,8 +69,10 @@ namespace BlueSkies
 
 					hash = Permutation[hash + ((cell + bit) & 255)];
 					weight *= bit == 1 ? s : 1 - s;
-					dot += (f - bit) * Gradients[hash * Dimensions + d];
 				}
+				// the corner's whole hash picks one gradient for all its dimensions
+				for (int d = 0; d < Dimensions; d++)
+					dot += (coords[d] - (float)Math.Floor(coords[d]) - ((corner >> d) & 1)) * Gradients[hash * Dimensions + d];
 				value += weight * dot;
 			}
 			return value * (float)Math.Sqrt(4.0 / Dimensions);

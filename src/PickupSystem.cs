@@ -76,7 +76,7 @@ namespace BlueSkies
 
 				p.Move(ticks);
 				
-				if (p.IntersectsWithCraft(ref BlueSkiesGame.MyShip))
+				if (!PickupsToRemove.Contains(p) && p.IntersectsWithCraft(ref BlueSkiesGame.MyShip))
 				{
 					p.Life = 0;
 					switch (p.PickupType)

@@ -24,6 +24,17 @@ public class JobTests : GameTest
 
 		SaveGame(SaveFile, 3, 10, 0, 3);
 		Assert.Contains("content/Images/Title/ContinueStory.png 420,277", Run("wait 50\nscreen"));
+
+		// leaving the splash releases its image and the logo it loaded, which the title menu loads anew
+		Start();
+		BlueSkiesGame.OnEnterSplashMenu();
+		GameTexture splash = BlueSkiesGame.Textures[(int)BlueSkiesGame.TextureNames.kTexture_Title];
+		Play("wait 22");
+		GameTexture logo = BlueSkiesGame.Textures[(int)BlueSkiesGame.TextureNames.kTexture_TitleLogo];
+		Play("wait 20");
+		Assert.Equal(BlueSkiesGame.kState_MainMenu, BlueSkiesGame._state);
+		Assert.Null(splash.Texture);
+		Assert.Null(logo.Texture);
 	}
 
 	[Fact]
@@ -195,6 +206,12 @@ public class JobTests : GameTest
 		Assert.Contains("sound content/Sounds/GasPickup.wav", screen);
 		Assert.Equal(100, craft.Health);
 		Assert.InRange(craft.Fuel, 399, 400);
+		Assert.Equal(0, BlueSkiesGame.Pickups.GetNumPickups());
+
+		// pickups cleared away are not collected on the way out
+		BlueSkiesGame.Pickups.CreatePickup(75, craft.Position).Value = 400;
+		BlueSkiesGame.Pickups.RemoveAllPickup();
+		Assert.Equal(500, craft.Cash);
 		Assert.Equal(0, BlueSkiesGame.Pickups.GetNumPickups());
 	}
 

@@ -159,6 +159,10 @@ public class RuleTests : GameTest
 		float[] point = { 0.3f, 1.7f };
 		Assert.Equal(a.fBm(point, 10f), b.fBm(point, 10f));
 		Assert.NotEqual(a.fBm(point, 10f), c.fBm(point, 10f));
+		// beside a lattice point one octave is its corner's gradient, a unit vector, dotted with the offset
+		float dx = a.fBm(new float[] { 0.0001f, 0 }, 1f);
+		float dy = a.fBm(new float[] { 0, 0.0001f }, 1f);
+		Assert.InRange((dx * dx + dy * dy) / 2e-8f, 0.99f, 1.01f);
 
 		TiledMap map = new TiledMap();
 		byte[] first = new byte[128 * 128];
@@ -195,9 +199,11 @@ public class RuleTests : GameTest
 		Assert.Equal(7, buttons.SelectedButton);
 		buttons.CheckHighlight(481, 332);
 		Assert.Equal(-1, buttons.SelectedButton);
+		Assert.Contains("NewStory.png", Drawn(buttons.Draw));
 		button.Visible = false;
 		buttons.CheckHighlight(360, 332);
 		Assert.Equal(-1, buttons.SelectedButton);
+		Assert.DoesNotContain("NewStory.png", Drawn(buttons.Draw));
 	}
 
 	[Fact]
